@@ -1,0 +1,117 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Caster角色
+/// </summary>
+public class CasterRole : RoleBase
+{
+    /// <summary>
+    /// 上部分
+    /// </summary>
+    public Transform UpperTrans;
+    private bool _isPlayer;
+    private float _force;
+    private Transform _trans;
+    private Transform _trans2;
+    [NonSerialized]
+    public int WeaponId;
+
+    private void Awake()
+    {
+        _hp = _maxHp = 100;
+        // This default range suits one facing; SetMinMaxEulerAngle mirrors it to -78 through 10.
+        MinEulerAngle = -10;
+        MaxEulerAngle = 78;
+        SetStatus();
+    }
+    public void SetMinMaxEulerAngle()
+    {
+        MinEulerAngle = -78;
+        MaxEulerAngle = 10;
+    }
+
+    public override void RotateUpperBody(float angle)
+    {
+        if (IsDead)
+        {
+            return;
+        }
+        float curAngle = UpperTrans.localEulerAngles.z;
+        // Euler z is mapped to -180 to 180 before the delta is added, e.g. 300 becomes -60.
+        curAngle = curAngle > 180 ? curAngle - 360 : curAngle;
+        curAngle += angle;
+        SetUpperBodyAngle(curAngle);
+    }
+    public override void SetUpperBodyAngle(float angle)
+    {
+        if (IsDead)
+        {
+            return;
+        }
+        angle = angle > MaxEulerAngle ? MaxEulerAngle : angle;
+        angle = angle < MinEulerAngle ? MinEulerAngle : angle;
+        UpperTrans.localEulerAngles = new Vector3(0, 0, angle);
+    }
+    public override void Attack(bool isPlayer, float force)
+    {
+        if (IsDead)
+        {
+            return;
+        }
+        // The player's throw only stores its force and positions a copied weapon; DelayAttack
+        // fires it later.
+        if (isPlayer)
+        {
+            _isPlayer = isPlayer;
+            _force = force;
+            if (!_trans)
+            {
+                // The thrown copy is cloned once from the last child of the first child of
+                // UpperTrans, then reused for later throws.
+                _trans = UpperTrans.GetChild(0);
+                _trans = _trans.GetChild(_trans.childCount - 1);
+                _trans2 = Instantiate(_trans);
+                _trans2.parent = transform;
+                _trans2.localScale = Vector3.one;
+            }
+            _trans2.position = WeaponTrans.position;
+            _trans2.eulerAngles = WeaponTrans.eulerAngles;
+        }
+        else
+        {
+            // An enemy spear is thrown with weapon id -1. The held weapon hides after 0.05 s and
+            // reappears after 0.5 s.
+            WeaponManager.Instance.CreateSpear(WeaponTrans, force, isPlayer, this, -1);
+            Invoke("DelayHideWeapon", 0.05f);
+            Invoke("ShowWeapon", 0.5f);
+        }
+    }
+    private void DelayHideWeapon()
+    {
+        if (IsDead)
+        {
+            return;
+        }
+        WeaponTrans.gameObject.SetActive(false);
+    }
+    public void ShowWeapon()
+    {
+        if (IsDead)
+        {
+            return;
+        }
+        WeaponTrans.gameObject.SetActive(true);
+    }
+    public void DelayAttack()
+    {
+        if (IsDead)
+        {
+            return;
+        }
+        // Uses the stored force and the copied weapon transform set during Attack, so Attack must
+        // run first.
+        WeaponManager.Instance.CreateSpear(_trans2, _force, _isPlayer, this, WeaponId);
+        DelayHideWeapon();
+    }
+}

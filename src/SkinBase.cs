@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class SkinBase : MonoBehaviour
+{
+    public virtual void ChangeSkin()
+    {
+
+    }
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class TestHingeJoint : MonoBehaviour
+{
+    public float Force = 100;
+
+    private void Start()
+    {
+        GetComponent<Rigidbody2D>().AddForce(new Vector2(1, 0) * Force);
+
+        Debug.Log(GetComponent<Rigidbody2D>().velocity);
+    }
+
+    private void Update()
+    {
+        Debug.Log(GetComponent<Rigidbody2D>().velocity);
+
+        if (GetComponent<Rigidbody2D>().velocity.y < 0)
+        {
+            Debug.LogError(Time.time);
+        }
+    }
+}
