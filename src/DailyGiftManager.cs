@@ -84,24 +84,24 @@ public class DailyGiftManager : Singleton<DailyGiftManager>
                 break;
             case 2:
                 var rewardIdList = EquipmentDataManager.Instance.GetWeaponOpenBox(1, rate);
-                BoxRewardControl.Instance.Show(rewardIdList);
+                BoxRewardControl.Instance.Show(rewardIdList, false);
                 break;
             case 3:
                 EquipmentDataManager.Instance.WeaponAddCount(data.Count, rate);
                 // A doubled weapon shows two pickup popups, but helmets and shields show only one
                 // whatever the rate.
                 if (rate == 1)
-                    GetEffectManager.Instance.ShowView(global::GetType.Weapon, data.Count);
+                    GetEffectManager.Instance.ShowView(GetEffectShowType.Weapon, data.Count);
                 else
-                    GetEffectManager.Instance.ShowView(global::GetType.Weapon, data.Count, global::GetType.Weapon, data.Count);
+                    GetEffectManager.Instance.ShowView(GetEffectShowType.Weapon, data.Count, GetEffectShowType.Weapon, data.Count);
                 break;
             case 4:
                 EquipmentDataManager.Instance.HelmetAddCount(data.Count, rate);
-                GetEffectManager.Instance.ShowView(global::GetType.Helmet, data.Count);
+                GetEffectManager.Instance.ShowView(GetEffectShowType.Helmet, data.Count);
                 break;
             case 5:
                 EquipmentDataManager.Instance.ShieldAddCount(data.Count, rate);
-                GetEffectManager.Instance.ShowView(global::GetType.Shield, data.Count);
+                GetEffectManager.Instance.ShowView(GetEffectShowType.Shield, data.Count);
                 break;
         }
     }

@@ -228,6 +228,7 @@ public class EquipmentView : MonoBehaviour
 
         WeaponView.FrameUpdate();
         HelmetView.FrameUpdate();
+        GiftView.FrameUpdate();
         JudgeNewLevelUpTag();
     }
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using LF.Unity.LF;
+using static LF.Unity.LF;
 
 public class StatsManager : ZALRIZA.Singleton<StatsManager>
 {

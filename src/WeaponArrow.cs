@@ -170,7 +170,7 @@ public class WeaponArrow : WeaponBase
                 bodyType = 4;
             }
 
-            AudioManager.Instance.PlayAudio(bodyType == 3 ? AudioPlayType.WeaponHitPeopleHead : AudioPlayType.WeaponHitPeople);
+            AudioManager.Instance.PlayAudio(bodyType == 3 ? AudioPlayType.WeaponHitHead : AudioPlayType.WeaponHitBody);
 
             if (_isPlayer)
             {

@@ -193,7 +193,7 @@ public class WeaponSpear : WeaponBase
             {
                 effect = 4;
             }
-            AudioManager.Instance.PlayAudio(effect == 3 ? AudioPlayType.BodyZoomLongSound : AudioPlayType.PlayerBeHit);
+            AudioManager.Instance.PlayAudio(effect == 3 ? AudioPlayType.WeaponHitHead : AudioPlayType.WeaponHitBody);
 
             if (_isPlayer)
             {

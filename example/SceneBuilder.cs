@@ -1,0 +1,443 @@
+using System;
+using System.Reflection;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Example
+{
+    /// <summary>
+    /// The engine's part: builds what the main scene and the prefab assets hold, with only the
+    /// components and children the scripts look up. Art-only objects are blank.
+    /// </summary>
+    internal static class SceneBuilder
+    {
+        private static readonly Assembly _gameAssembly = typeof(GameManager).Assembly;
+
+        internal static GameObject Child(Component parent, string name, bool rect = false)
+        {
+            var go = rect ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
+            go.transform.SetParent(parent.transform, false);
+            return go;
+        }
+
+        private static GameObject Child(GameObject parent, string name, bool rect = false) => Child(parent.transform, name, rect);
+
+        /// <summary>
+        /// Gives each empty serialized reference field of a script a blank child of its type, and
+        /// fills that child's own script fields the same way. Arrays get one element.
+        /// </summary>
+        internal static void Fill(Component c)
+        {
+            bool rect = c.transform is RectTransform;
+            for (Type t = c.GetType(); t != null && t.Assembly == _gameAssembly; t = t.BaseType)
+            {
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    bool serialized = (f.IsPublic && !f.IsNotSerialized) || f.GetCustomAttribute<SerializeField>() != null;
+                    object value = f.GetValue(c);
+                    if (!serialized || f.IsInitOnly || (value is UnityEngine.Object o ? (bool)o : value != null))
+                    {
+                        continue;
+                    }
+                    if (f.FieldType.IsArray && Fillable(f.FieldType.GetElementType()))
+                    {
+                        var array = Array.CreateInstance(f.FieldType.GetElementType(), 1);
+                        array.SetValue(Make(c, f.Name + "0", f.FieldType.GetElementType(), rect), 0);
+                        f.SetValue(c, array);
+                    }
+                    else if (Fillable(f.FieldType))
+                    {
+                        f.SetValue(c, Make(c, f.Name, f.FieldType, rect));
+                    }
+                }
+            }
+        }
+
+        private static bool Fillable(Type t) =>
+            t == typeof(GameObject) || (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && t != typeof(Camera));
+
+        private static object Make(Component parent, string name, Type type, bool rect)
+        {
+            var go = Child(parent, name, rect || typeof(Graphic).IsAssignableFrom(type) || type == typeof(RectTransform));
+            if (type == typeof(GameObject))
+            {
+                return go;
+            }
+            if (typeof(Transform).IsAssignableFrom(type))
+            {
+                return go.transform;
+            }
+            var comp = go.AddComponent(type);
+            if (type.Assembly == _gameAssembly)
+            {
+                Fill(comp);
+            }
+            return comp;
+        }
+
+        private static T Filled<T>(GameObject go) where T : Component
+        {
+            var c = go.AddComponent<T>();
+            Fill(c);
+            return c;
+        }
+
+        private static GameObject Part(GameObject parent, string name, string tag, Vector3 pos, bool body = true)
+        {
+            var go = Child(parent, name);
+            go.tag = tag;
+            go.transform.localPosition = pos;
+            go.AddComponent<BoxCollider2D>();
+            if (body)
+            {
+                go.AddComponent<Rigidbody2D>();
+            }
+            return go;
+        }
+
+        private static GameObject Prefab(string path, string tag = "Untagged", bool rect = false)
+        {
+            var go = rect ? EngineHost.NewPrefab(path, typeof(RectTransform)) : EngineHost.NewPrefab(path);
+            go.tag = tag;
+            EngineHost.RegisterPrefab(path, go);
+            return go;
+        }
+
+        /// <summary>Registers every prefab that src/ loads from Resources.</summary>
+        internal static void RegisterPrefabs()
+        {
+            foreach (var path in new[] { "Particle/BloodSpear", "Particle/BloodHead", "Particle/Recover", "Particle/HitSpark",
+                "Particle/Flicker", "Weapon/FireballExplosion", "Prompt/Puzzle" })
+            {
+                Prefab(path);
+            }
+            Child(Prefab("UI/GoldGetEffect"), "Particles").AddComponent<ParticleSystem>();
+            Filled<AddGoldPrompt>(Prefab("Prompt/AddGold", rect: true));
+            Filled<AddGoldPrompt2>(Prefab("Prompt/AddGold2"));
+            Filled<AddScorePrompt>(Prefab("Prompt/AddScore"));
+
+            BuildPlayer();
+            BuildEnemy("Enemy/Archer", typeof(ArcherRole), typeof(ArcherControl), EnemyType.Archer);
+            BuildEnemy("Enemy/Caster", typeof(CasterRole), typeof(CasterControl), EnemyType.Caster);
+            BuildEnemy("Enemy/Fireball", typeof(FireballRole), typeof(FireballControl), EnemyType.Fireball);
+            BuildEnemy("Enemy/Swordman", typeof(SwordmanRole), typeof(SwordmanControl), EnemyType.Swordman);
+            BuildEnemy("Boss/1", typeof(CasterRole), typeof(CasterControl), EnemyType.Caster);
+            BuildEnemy("Boss/2", typeof(ArcherRole), typeof(ArcherControl), EnemyType.Archer);
+            BuildEnemy("Boss/3", typeof(FireballRole), typeof(FireballControl), EnemyType.Fireball);
+
+            BuildSpear("Weapon/SpearEnemy", "WeaponEnemy", null, 0);
+            BuildSpear("Weapon/Spear", "Weapon", typeof(WeaponEffectBase), 1);
+            for (int id = 1; id <= 12; id++)
+            {
+                var effect = id == 1 ? typeof(WeaponEffectBase) : _gameAssembly.GetType("WeaponEffect" + id);
+                BuildSpear("Weapon/Player/" + id, "Weapon", effect, id, id == 5 || id == 9);
+                Prefab("Weapon/PlayerShow/" + id);
+            }
+            var arrow = Prefab("Weapon/Arrow", "WeaponEnemy");
+            arrow.AddComponent<Rigidbody2D>().gravityScale = 50;
+            arrow.AddComponent<BoxCollider2D>();
+            arrow.AddComponent<WeaponArrow>().TrailObj = Child(arrow, "Trail");
+            var fireball = Prefab("Weapon/FireballMissile", "Fireball");
+            fireball.AddComponent<Rigidbody2D>().gravityScale = 0;
+            fireball.AddComponent<CircleCollider2D>();
+            fireball.AddComponent<WeaponFireBall>();
+
+            for (int id = 1; id <= 14; id++)
+            {
+                var helmet = Prefab("Helmet/" + id, "Helmet");
+                helmet.AddComponent<BoxCollider2D>();
+                helmet.AddComponent<Helmet>();
+            }
+            for (int id = 1; id <= 9; id++)
+            {
+                var shield = Prefab("Shield/" + id, "Shield");
+                shield.AddComponent<BoxCollider2D>();
+                shield.AddComponent<Shield>();
+            }
+
+            var daily = Prefab("UI/DailyGiftView", rect: true).AddComponent<DailyGiftView>();
+            daily.CellParentTrans = Child(daily, "Cells", true).transform;
+            daily.CellPrefab = Child(daily.CellParentTrans, "Cell", true);
+            Filled<DailyGiftCell>(daily.CellPrefab);
+            Fill(daily);
+
+            var market = Prefab("UI/BlackMarketView", rect: true).AddComponent<BlackMarketView>();
+            market.CellArray = new BlackMarketCell[5];
+            for (int i = 0; i < 5; i++)
+            {
+                market.CellArray[i] = Filled<BlackMarketCell>(Child(market, "Cell" + i, true));
+            }
+            Fill(market);
+
+            Filled<EquipmentGetView>(Prefab("UI/EquipmentGetView", rect: true));
+        }
+
+        private static void BuildSpear(string path, string tag, Type effect, int id, bool rotate = false)
+        {
+            var spear = Prefab(path, tag);
+            spear.AddComponent<Rigidbody2D>().gravityScale = 50;
+            var weapon = rotate ? spear.AddComponent<WeaponSpearRotate>() : spear.AddComponent<WeaponSpear>();
+            weapon.TrailObj = Child(spear, "Trail");
+            Child(spear, "Collider").AddComponent<BoxCollider2D>();
+            if (effect == null)
+            {
+                return;
+            }
+            var e = (WeaponEffectBase)spear.AddComponent(effect);
+            e.Id = id;
+            e.EffectHasObj = Child(spear, "EffectHas");
+            switch (e)
+            {
+                case WeaponEffect2 poison:
+                    poison.HitEffectPrefabObj = Prefab("Effect/Poison");
+                    poison.HitEffectPrefabObj.AddComponent<WeaponEffect2Poison>();
+                    break;
+                case WeaponEffect7 split:
+                    split.EffectPrefab = Prefab("Effect/Split");
+                    break;
+                case WeaponEffect10 copy:
+                    copy.HitEffectPrefab = Prefab("Effect/Copy");
+                    break;
+                case WeaponEffect12 lightning:
+                    lightning.EffectPrefab = Prefab("Effect/Lightning");
+                    lightning.EffectPrefab.AddComponent<AudioSource>();
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// Six ragdoll bodies tagged Person: body 0 and the head carry the aim and helmet mounts.
+        /// </summary>
+        private static Rigidbody2D[] BuildBody(GameObject root, out GameObject body, out GameObject head)
+        {
+            body = Part(root, "Body", "Person", new Vector3(0, 100));
+            head = Part(root, "Head", "Person", new Vector3(0, 330));
+            return new[]
+            {
+                body.GetComponent<Rigidbody2D>(),
+                head.GetComponent<Rigidbody2D>(),
+                Part(root, "ArmLeft", "Person", new Vector3(-60, 180)).GetComponent<Rigidbody2D>(),
+                Part(root, "ArmRight", "Person", new Vector3(60, 180)).GetComponent<Rigidbody2D>(),
+                Part(root, "LegLeft", "Person", new Vector3(-30, 0)).GetComponent<Rigidbody2D>(),
+                Part(root, "LegRight", "Person", new Vector3(30, 0)).GetComponent<Rigidbody2D>(),
+            };
+        }
+
+        private static void BuildCommon(RoleBase role, GameObject body, GameObject head)
+        {
+            role.AppleObj = Part(role.gameObject, "Apple", "Apple", new Vector3(0, 420));
+            role.ApplePosTrans1 = Child(head, "ApplePos1").transform;
+            role.ApplePosTrans2 = Child(body, "ApplePos2").transform;
+            role.FloorObj = Part(role.gameObject, "Floor", "Floor", Vector3.zero, false);
+        }
+
+        private static void BuildPlayer()
+        {
+            var root = Prefab("Player/Caster");
+            root.AddComponent<Animator>();
+            var role = root.AddComponent<CasterRole>();
+            var control = root.AddComponent<PlayerControl>();
+            var equipment = root.AddComponent<PlayerEquipmentControl>();
+            role.Rigidbody2DArray = BuildBody(root, out var body, out var head);
+            role.UpperTrans = Child(body, "Upper").transform;
+            var arm = Child(role.UpperTrans, "Arm");
+            // The arm holds the aim so that body angle plus 72.8 is the throw angle.
+            arm.transform.localEulerAngles = new Vector3(0, 0, 72.8f);
+            var template = Child(arm, "WeaponTemplate");
+            template.AddComponent<LineRenderer>();
+            Child(template, "Tip");
+            var line = Child(template, "Line").AddComponent<LineControl>();
+            line.PointTransArray = new[] { Child(line, "P0").transform, Child(line, "P1").transform, Child(line, "P2").transform };
+            role.WeaponTrans = template.transform;
+            equipment.WeaponTrans = Child(arm, "WeaponMount").transform;
+            equipment.HelmetTrans = Child(head, "HelmetMount").transform;
+            equipment.ShieldTrans = Child(body, "ShieldMount").transform;
+            BuildCommon(role, body, head);
+            control.CasterRole = role;
+            control.PlayerEquipmentContrl = equipment;
+            var cover = Prefab("Effect/ProtectiveCover", "ProtectiveCover");
+            cover.AddComponent<CircleCollider2D>();
+            cover.AddComponent<SpriteRenderer>();
+            cover.AddComponent<WeaponEffect8ProtectiveCover>();
+            control.EffectPrefabObj = cover;
+        }
+
+        /// <summary>
+        /// Enemies face left: at body angle 0 their weapon points and shoots straight left.
+        /// </summary>
+        private static void BuildEnemy(string path, Type roleType, Type controlType, EnemyType type)
+        {
+            var root = Prefab(path);
+            root.AddComponent<Animator>();
+            var role = (RoleBase)root.AddComponent(roleType);
+            var control = root.AddComponent(controlType);
+            if (control is EnemyAttackControl attack)
+            {
+                attack.Type = type;
+            }
+            var equipment = root.AddComponent<EnemyEquipmentControl>();
+            role.Rigidbody2DArray = BuildBody(root, out var body, out var head);
+            equipment.HelmetTrans = Child(head, "HelmetMount").transform;
+            equipment.ShieldTrans = Child(body, "ShieldMount").transform;
+            BuildCommon(role, body, head);
+            var upper = Child(body, "Upper");
+            var weapon = Child(upper, "Weapon");
+            weapon.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+            role.WeaponTrans = weapon.transform;
+            switch (role)
+            {
+                case ArcherRole archer:
+                    archer.UpperTrans = upper.transform;
+                    archer.BowLine = Child(upper, "Bow").AddComponent<LineRenderer>();
+                    archer.BowLine.gameObject.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+                    break;
+                case CasterRole caster:
+                    caster.UpperTrans = upper.transform;
+                    weapon.transform.localEulerAngles = new Vector3(0, 0, 180);
+                    break;
+                case FireballRole fireballRole:
+                    upper.transform.localEulerAngles = new Vector3(0, 0, 180);
+                    fireballRole.FazhangTrans = Child(body, "Staff").transform;
+                    fireballRole.FazhangTrans.gameObject.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+                    var flicker = Part(root, "FlickerArea", "FlickerArea", new Vector3(0, 200), false).AddComponent<FlickerControl>();
+                    flicker.Role = role;
+                    break;
+                case SwordmanRole _:
+                    Part(weapon, "Sword", "WeaponEnemy", Vector3.zero, false).AddComponent<SwordmanAttack>();
+                    break;
+            }
+            Fill(role);
+        }
+
+        /// <summary>
+        /// The main scene, built inactive: camera, game world, GameManager with its managers, and
+        /// the UI canvas with its views and a topmost overlay. Returns the roots to activate.
+        /// </summary>
+        internal static GameObject[] BuildScene()
+        {
+            var cameraObj = new GameObject("Main Camera");
+            cameraObj.tag = "MainCamera";
+            var camera = cameraObj.AddComponent<Camera>();
+            camera.orthographicSize = Screen.height / 2f;
+            cameraObj.transform.position = new Vector3(0, 0, -10);
+
+            var world = new GameObject("Game");
+            world.SetActive(false);
+            var players = Child(world, "Players");
+            var enemies = Child(world, "Enemies");
+            var bg1 = Child(world, "Bg1");
+            var bg2 = Child(world, "Bg2");
+
+            var canvas = new GameObject("UICanvas", typeof(RectTransform));
+            canvas.SetActive(false);
+
+            var managerObj = new GameObject("GameManager");
+            managerObj.SetActive(false);
+            var manager = managerObj.AddComponent<GameManager>();
+            manager.AdjustScreenContrl = Child(managerObj, "AdjustScreen").AddComponent<AdjustScreenControl>();
+            var control = Child(managerObj, "GameControl").AddComponent<GameControl>();
+            control.PlayerParentTrans = players.transform;
+            control.EnemyParentTrans = enemies.transform;
+            var box = Child(world, "BoxBoss");
+            box.AddComponent<BoxCollider2D>();
+            control.BoxBossContrl = box.AddComponent<BoxBossControl>();
+            Fill(control);
+            manager.GameContrl = control;
+            manager.AudioMgr = Filled<AudioManager>(Child(managerObj, "Audio"));
+            Child(managerObj, "Ads").AddComponent<AdsManager>();
+            Child(managerObj, "Purchase").AddComponent<IOSPurchaseManager>();
+            Child(managerObj, "GameCenter").AddComponent<GameCenterManager>();
+            var skin = Child(managerObj, "Skin").AddComponent<SkinManager>();
+            skin.UIParentTrans = canvas.transform;
+            skin.GameParentTrans = world.transform;
+            skin.BgObj1 = bg1;
+            skin.BgObj2 = bg2;
+
+            BuildStartView(canvas);
+            Filled<PlayView>(Child(canvas, "PlayView", true));
+            BuildEquipmentView(canvas);
+            Filled<ShopView>(Child(canvas, "ShopView", true));
+            var levelUp = Child(canvas, "WeaponLevelUpView", true).AddComponent<WeaponLevelUpView>();
+            levelUp.CountProgressCoverTrans = (RectTransform)Child(levelUp, "CountProgress", true).transform;
+            levelUp.CountProgressCoverTrans.sizeDelta = new Vector2(300, 30);
+            Fill(levelUp);
+            manager.WeaponLevelUpView = levelUp;
+            BuildBoxReward(canvas, camera);
+            Child(canvas, "TopOverlay", true);
+            return new[] { world, managerObj, canvas };
+        }
+
+        private static void BuildStartView(GameObject canvas)
+        {
+            var view = Child(canvas, "StartView", true).AddComponent<StartView>();
+            view.RightBottomTrans = Child(view, "RightBottom", true).transform;
+            Child(view.RightBottomTrans, "EquipBtn", true).AddComponent<Button>();
+            view.LevelProgressTrans = (RectTransform)Child(view, "LevelProgress", true).transform;
+            view.LevelProgressTrans.sizeDelta = new Vector2(400, 20);
+            view.TitleTrans = Child(view, "Title", true).transform;
+            view.TitleTrans.localPosition = new Vector3(0, 300);
+            Fill(view);
+        }
+
+        private static void BuildEquipmentView(GameObject canvas)
+        {
+            var view = Child(canvas, "EquipmentView", true).AddComponent<EquipmentView>();
+            view.ContentTrans = (RectTransform)Child(view, "Content", true).transform;
+            view.ToggleSelectObjArray = new GameObject[4];
+            view.ToggleUnSelectObjArray = new GameObject[4];
+            for (int i = 0; i < 4; i++)
+            {
+                view.ToggleSelectObjArray[i] = Child(view, "Select" + i, true);
+                view.ToggleUnSelectObjArray[i] = Child(view, "UnSelect" + i, true);
+            }
+
+            var weapon = Child(view.ContentTrans, "WeaponView", true);
+            weapon.AddComponent<ScrollRect>();
+            view.WeaponView = weapon.AddComponent<WeaponView>();
+            view.WeaponView.ContentTrans = (RectTransform)Child(weapon, "Content", true).transform;
+            view.WeaponView.CellObj = Child(view.WeaponView.ContentTrans, "Cell", true);
+            Filled<WeaponCell>(view.WeaponView.CellObj);
+
+            var helmet = Child(view.ContentTrans, "HelmetView", true);
+            view.HelmetView = helmet.AddComponent<HelmetView>();
+            view.HelmetView.ContentTrans = (RectTransform)Child(helmet, "Content", true).transform;
+            view.HelmetView.CellObj = Child(view.HelmetView.ContentTrans, "Cell", true);
+            Filled<HelmetCell>(view.HelmetView.CellObj);
+
+            var shield = Child(view.ContentTrans, "ShieldView", true);
+            view.ShieldView = shield.AddComponent<ShieldView>();
+            view.ShieldView.ContentTrans = (RectTransform)Child(shield, "Content", true).transform;
+            view.ShieldView.CellObj = Child(view.ShieldView.ContentTrans, "Cell", true);
+            var shieldCell = Filled<ShieldCell>(view.ShieldView.CellObj);
+            shieldCell.UnlockAnim.enabled = false;
+            shieldCell.UnlockAnim.gameObject.AddComponent<ShieldCellUnlockAnim>().ShieldCell = shieldCell;
+            Fill(view.ShieldView);
+
+            view.GiftView = Filled<GiftView>(Child(view.ContentTrans, "GiftView", true));
+            Fill(view);
+        }
+
+        private static void BuildBoxReward(GameObject canvas, Camera camera)
+        {
+            var reward = Child(canvas, "BoxReward", true).AddComponent<BoxRewardControl>();
+            reward.CameraMain = camera;
+            reward.Collider2D = reward.gameObject.AddComponent<BoxCollider2D>();
+            reward.ContentObj = Child(reward, "Content", true);
+            reward.ContentObj.AddComponent<BoxRewardOpen>().BoxRewardContrl = reward;
+            reward.CellObj = Child(reward.ContentObj, "Cell", true);
+            reward.CellObj.AddComponent<BoxRewardCell>().BoxRewardContrl = reward;
+            reward.CellIcon = Filled<BoxRewardIcon>(Child(reward.CellObj, "Icon"));
+            reward.CellDownObj = Child(reward.ContentObj, "DownCell");
+            Filled<BoxRewardIcon>(reward.CellDownObj);
+            reward.BtnObj = Child(reward.ContentObj, "Buttons", true);
+            reward.OneBtnTrans = Child(reward.BtnObj, "One", true).transform;
+            reward.OneBtnTrans.localPosition = new Vector3(-200, -300);
+            reward.DoubleBtnObj = Child(reward.BtnObj, "Double", true);
+            reward.DoubleBtnObj.tag = "BoxRewardDouble";
+            reward.DoubleBtnObj.transform.localPosition = new Vector3(200, -300);
+            reward.DoubleBtnBc2D = reward.DoubleBtnObj.AddComponent<BoxCollider2D>();
+            Fill(reward);
+        }
+    }
+}

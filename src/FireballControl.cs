@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// 敌方火球法师控制：Attack only stores the shot; the cast animation's DelayAttack event fires it.
+/// </summary>
+public class FireballControl : EnemyAttackControl
+{
+    protected override void Attack()
+    {
+        base.Attack();
+        GetComponent<Animator>().SetTrigger("attack");
+    }
+}

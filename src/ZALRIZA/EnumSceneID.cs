@@ -1,0 +1,11 @@
+namespace ZALRIZA
+{
+    /// <summary>
+    /// 场景枚举
+    /// </summary>
+    public enum EnumSceneID
+    {
+        START,
+        PLAY
+    }
+}

@@ -1,0 +1,159 @@
+// Stand-in for the LF ads, store and tracking SDK (LF.Native, and the LF.Unity classes that
+// src/LF does not hold): an ad service, so no real ads. A rewarded video is loaded once its
+// callback is registered after LF.Init; Show calls shown, completed, then closed, and the next
+// video loads. An interstitial Show calls shown then closed. NoFill and ShowFails are switches
+// only tests use. EventTracker records and logs events; Feedback logs.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace LF.Native
+{
+    public static class IAPDelegate
+    {
+        public delegate void DidFetchProducts(string productsJson);
+        public delegate void DidBuy(string productId);
+        public delegate void DidRestorePurchased(string productIdsJson);
+        public delegate void DidGetRenewInfos(string renewInfosJson);
+        public delegate void DidError(string error);
+    }
+
+    public static class CommonDelegate
+    {
+        public delegate void DidTimingReward(string strategyId);
+    }
+
+    /// <summary>Holds the callbacks of the native bridge; there is no Java class off Android.</summary>
+    public class NativeController
+    {
+        public static NativeController Instance { get; private set; }
+
+        public AndroidJavaClass AndroidPurchaseUtils;
+        public IAPDelegate.DidFetchProducts didFetchProductsDelegate;
+        public IAPDelegate.DidBuy didBuyDelegate;
+        public IAPDelegate.DidRestorePurchased didRestorePurchasedDelegate;
+        public IAPDelegate.DidGetRenewInfos didGetRenewInfosDelegate;
+        public IAPDelegate.DidError didErrorDelegate;
+        public CommonDelegate.DidTimingReward didTimingReward;
+
+        public static void Start(Transform parent)
+        {
+            Instance = new NativeController();
+        }
+    }
+}
+
+namespace LF.Unity
+{
+    public class RewardVideoAd : MonoBehaviour
+    {
+        /// <summary>Test switch: no video ever loads.</summary>
+        public static bool NoFill;
+
+        /// <summary>Test switch: showing fails.</summary>
+        public static bool ShowFails;
+
+        private Action<string> _didReceive;
+        private bool _loaded;
+
+        public void registerDidReceive(Action<string> didReceive)
+        {
+            _didReceive = didReceive;
+            Load();
+        }
+
+        private void Load()
+        {
+            if (NoFill)
+            {
+                return;
+            }
+            _loaded = true;
+            _didReceive?.Invoke("135");
+        }
+
+        public bool isAvailable(string strategyId) => _loaded && !NoFill;
+
+        public void Show(string strategyId, Action<string> didComplete, Action<string> didShow, Action<string> didFail, Action<string> didClose)
+        {
+            if (!isAvailable(strategyId) || ShowFails)
+            {
+                didFail?.Invoke(strategyId);
+                return;
+            }
+            _loaded = false;
+            didShow?.Invoke(strategyId);
+            didComplete?.Invoke(strategyId);
+            didClose?.Invoke(strategyId);
+            Load();
+        }
+    }
+
+    public class InterstitialAd : MonoBehaviour
+    {
+        /// <summary>Test switch: showing fails.</summary>
+        public static bool ShowFails;
+
+        public int ShowCount;
+
+        public void CheckPreloadAd(string strategyId)
+        {
+        }
+
+        public void Show(string strategyId, Action<string> didShow, Action<string> didFail, Action<string> didClose)
+        {
+            if (ShowFails)
+            {
+                didFail?.Invoke(strategyId);
+                return;
+            }
+            ShowCount++;
+            didShow?.Invoke(strategyId);
+            didClose?.Invoke(strategyId);
+        }
+    }
+
+    public class EventTracker : MonoBehaviour
+    {
+        public readonly List<string> Events = new List<string>();
+
+        public void Track(string eventName)
+        {
+            Events.Add(eventName);
+            Debug.Log("Track " + eventName);
+        }
+
+        public void Track(string eventName, Dictionary<string, string> parameters)
+        {
+            Events.Add(eventName);
+            Debug.Log("Track " + eventName + " " + string.Join(",", parameters));
+        }
+    }
+
+    public class Feedback : MonoBehaviour
+    {
+        public int ShowCount;
+
+        public void Show()
+        {
+            ShowCount++;
+            Debug.Log("Feedback shown");
+        }
+    }
+
+    public class ExitAd : MonoBehaviour
+    {
+    }
+
+    public class Banner : MonoBehaviour
+    {
+    }
+
+    public class NativeAd : MonoBehaviour
+    {
+    }
+
+    public class AppGuide : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,248 @@
+// Stand-in for the Unity engine's built-in components (UnityEngine): plain 2D physics with no
+// collision detection, renderers, Animator, AudioSource, ParticleSystem, TextMesh and IMGUI.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum RigidbodyType2D
+    {
+        Dynamic,
+        Kinematic,
+        Static
+    }
+
+    /// <summary>
+    /// Keeps a velocity; AddForce changes it by F/mass over one fixed step; a dynamic simulated
+    /// body falls with gravity and moves each frame.
+    /// </summary>
+    public class Rigidbody2D : Component
+    {
+        public Vector2 velocity;
+        public float angularVelocity;
+        public float gravityScale = 1f;
+        public float mass = 1f;
+        public bool simulated = true;
+        public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
+
+        public Vector2 position => transform.position;
+
+        public void AddForce(Vector2 force) => velocity += force / mass * Time.fixedDeltaTime;
+
+        public void AddTorque(float torque) => angularVelocity += torque / mass * Time.fixedDeltaTime;
+
+        internal void Simulate(float dt)
+        {
+            if (!simulated || bodyType != RigidbodyType2D.Dynamic || dt <= 0)
+            {
+                return;
+            }
+            velocity += Physics2D.gravity * gravityScale * dt;
+            transform.position += (Vector3)(velocity * dt);
+            if (angularVelocity != 0)
+            {
+                transform.rotation = Quaternion.Euler(0, 0, angularVelocity * dt) * transform.rotation;
+            }
+        }
+    }
+
+    public class Collider2D : Behaviour
+    {
+        public bool isTrigger = true;
+    }
+
+    public class BoxCollider2D : Collider2D
+    {
+        public Vector2 size = Vector2.one;
+    }
+
+    public class CircleCollider2D : Collider2D
+    {
+        public float radius = 0.5f;
+    }
+
+    public class PolygonCollider2D : Collider2D
+    {
+    }
+
+    public class HingeJoint2D : Behaviour
+    {
+        public Rigidbody2D connectedBody;
+    }
+
+    public static class Physics2D
+    {
+        public static Vector2 gravity = new Vector2(0, -9.81f);
+
+        /// <summary>Enabled colliders whose position lies within the radius of the point.</summary>
+        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius) =>
+            Engine.ActiveComponents<Collider2D>()
+                .Where(c => c.enabled && Vector2.Distance(c.transform.position, point) <= radius)
+                .ToArray();
+
+        internal static void Simulate(float dt)
+        {
+            foreach (var body in Engine.ActiveComponents<Rigidbody2D>())
+            {
+                if (body)
+                {
+                    body.Simulate(dt);
+                }
+            }
+        }
+    }
+
+    public class Renderer : Component
+    {
+        public bool enabled = true;
+        public Material sharedMaterial;
+        public Material material;
+        public int sortingOrder;
+        public string sortingLayerName = "Default";
+    }
+
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite;
+        public Color color = Color.white;
+    }
+
+    public class MeshRenderer : Renderer
+    {
+    }
+
+    public class LineRenderer : Renderer
+    {
+        public Vector3[] points = new Vector3[0];
+
+        public int positionCount
+        {
+            get => points.Length;
+            set => System.Array.Resize(ref points, value);
+        }
+
+        public void SetPosition(int index, Vector3 position) => points[index] = position;
+    }
+
+    /// <summary>Holds parameters and triggers; the host plays the clips and sends their events.</summary>
+    public class Animator : Behaviour
+    {
+        internal List<string> _triggers = new List<string>();
+        internal List<string> _intNames = new List<string>();
+        internal List<int> _intValues = new List<int>();
+
+        public void SetTrigger(string name)
+        {
+            if (!_triggers.Contains(name))
+            {
+                _triggers.Add(name);
+            }
+        }
+
+        public void ResetTrigger(string name) => _triggers.Remove(name);
+
+        public void SetInteger(string name, int value)
+        {
+            int i = _intNames.IndexOf(name);
+            if (i < 0)
+            {
+                _intNames.Add(name);
+                _intValues.Add(value);
+            }
+            else
+            {
+                _intValues[i] = value;
+            }
+        }
+
+        public int GetInteger(string name)
+        {
+            int i = _intNames.IndexOf(name);
+            return i < 0 ? 0 : _intValues[i];
+        }
+
+        public void Play(string stateName)
+        {
+        }
+    }
+
+    public class AudioSource : Behaviour
+    {
+        public int PlayCount;
+
+        /// <summary>A clip plays for one frame here, there being no sound device.</summary>
+        public bool isPlaying => _playFrame == Time.frameCount;
+
+        private int _playFrame = -1;
+
+        public void Play()
+        {
+            PlayCount++;
+            _playFrame = Time.frameCount;
+        }
+
+        public void Stop() => _playFrame = -1;
+    }
+
+    public class ParticleSystem : Component
+    {
+        private float _startDelay;
+
+        public MainModule main => new MainModule(this);
+
+        public struct MainModule
+        {
+            private readonly ParticleSystem _system;
+
+            internal MainModule(ParticleSystem system)
+            {
+                _system = system;
+            }
+
+            public float startDelay
+            {
+                get => _system._startDelay;
+                set => _system._startDelay = value;
+            }
+        }
+    }
+
+    public enum TextAnchor
+    {
+        UpperLeft,
+        MiddleCenter
+    }
+
+    [RequireComponent(typeof(MeshRenderer))]
+    public class TextMesh : Component
+    {
+        public Font font;
+        public TextAnchor anchor;
+        public int fontSize;
+        public Color color = Color.white;
+        public string text;
+    }
+
+    public class GUIStyleState
+    {
+        public Texture2D background;
+        public Color textColor;
+    }
+
+    public class Texture2D : Object
+    {
+    }
+
+    public class GUIStyle
+    {
+        public GUIStyleState normal = new GUIStyleState();
+        public int fontSize;
+    }
+
+    public static class GUI
+    {
+        public static string LastLabel { get; private set; }
+
+        public static void Label(Rect position, string text, GUIStyle style) => LastLabel = text;
+    }
+}

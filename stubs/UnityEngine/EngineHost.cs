@@ -1,0 +1,79 @@
+// Host-facing members of the Unity engine stand-in: the engine's own work that a player or the
+// editor does (run frames, deliver pointer input, register prefab assets, enter play mode afresh,
+// quit). Only the host in example/ and the tests call these.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public static class EngineHost
+    {
+        /// <summary>Where Debug writes; the console by default.</summary>
+        public static Action<string> Output = Console.WriteLine;
+
+        /// <summary>Exceptions the engine caught and logged, as Unity logs them.</summary>
+        public static readonly List<Exception> Exceptions = new List<Exception>();
+
+        /// <summary>Rethrow caught exceptions instead of only logging them.</summary>
+        public static bool ThrowExceptions;
+
+        /// <summary>Enters play mode afresh: no objects, time 0, no input, PlayerPrefs read from the file.</summary>
+        public static void Reset(string playerPrefsPath, int screenWidth = 1920, int screenHeight = 1080)
+        {
+            Engine.Reset();
+            Time.Reset();
+            Input.Reset();
+            Resources.Reset();
+            DG.Tweening.DOTween.Clear();
+            Exceptions.Clear();
+            Application.OpenedUrls.Clear();
+            PlayerPrefs.Open(playerPrefsPath);
+            Screen.width = screenWidth;
+            Screen.height = screenHeight;
+        }
+
+        /// <summary>A root that is a prefab asset: it and its children get no lifecycle calls.</summary>
+        public static GameObject NewPrefab(string name, params Type[] components)
+        {
+            var go = new GameObject(name, components);
+            go._isAsset = true;
+            return go;
+        }
+
+        public static void RegisterPrefab(string resourcesPath, GameObject prefab) => Resources._prefabs[resourcesPath] = prefab;
+
+        public static void RunFrames(int count, float deltaTime = 1f / 60f)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                Engine.Frame(deltaTime);
+            }
+        }
+
+        /// <summary>Runs frames until this many unscaled seconds have passed.</summary>
+        public static void RunSeconds(float seconds, float deltaTime = 1f / 60f) =>
+            RunFrames(Math.Max(1, (int)Math.Ceiling(seconds / deltaTime)), deltaTime);
+
+        public static void PointerDown(Vector2 screen)
+        {
+            Input.mousePosition = screen;
+            Input._down = true;
+            Input._held = true;
+        }
+
+        public static void PointerMove(Vector2 screen) => Input.mousePosition = screen;
+
+        public static void PointerUp()
+        {
+            Input._held = false;
+            Input._up = true;
+        }
+
+        /// <summary>True once for each SetTrigger since the last take: the clip that would play.</summary>
+        public static bool TakeTrigger(Animator animator, string name) => animator && animator._triggers.Remove(name);
+
+        public static void Pause(bool paused) => Engine.Broadcast("OnApplicationPause", paused);
+
+        public static void Quit() => Engine.Broadcast("OnApplicationQuit");
+    }
+}
