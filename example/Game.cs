@@ -25,12 +25,14 @@ namespace Example
 
         /// <summary>
         /// Resets the engine and the game's static state (as a domain reload does), loads the scene
-        /// with PlayerPrefs from the file, and runs the first frame.
+        /// with PlayerPrefs from the file, and runs the first frame. beforeScene runs once the
+        /// engine is fresh, before the scene loads.
         /// </summary>
-        public static Game Boot(string prefsPath, int screenWidth = 1920, int screenHeight = 1080)
+        public static Game Boot(string prefsPath, int screenWidth = 1920, int screenHeight = 1080, Action beforeScene = null)
         {
             ResetStatics();
             EngineHost.Reset(prefsPath, screenWidth, screenHeight);
+            beforeScene?.Invoke();
             SceneBuilder.RegisterPrefabs();
             foreach (var root in SceneBuilder.BuildScene())
             {
