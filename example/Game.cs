@@ -80,11 +80,22 @@ namespace Example
 
         public void Run(float seconds) => RunFrames(Math.Max(1, (int)Math.Ceiling(seconds * 60)));
 
+        private readonly List<(RoleBase role, float time)> _castEnds = new List<(RoleBase, float)>();
+
         /// <summary>
-        /// A cast animation started by the "attack" trigger reaches its DelayAttack event.
+        /// A cast animation started by the "attack" trigger reaches its DelayAttack event, and the
+        /// player's cast ends a moment later with ShowWeapon, which brings the held weapon back.
         /// </summary>
         private void DeliverAnimationEvents()
         {
+            foreach (var end in _castEnds.Where(e => e.time <= Time.time).ToList())
+            {
+                _castEnds.Remove(end);
+                if (end.role)
+                {
+                    end.role.SendMessage("ShowWeapon");
+                }
+            }
             var roles = new List<RoleBase>(EnemyManager.Instance.RoleList);
             var player = PlayerMgr.Instance.PlayerContrl;
             if (player)
@@ -97,6 +108,10 @@ namespace Example
                 {
                     Log("animation event DelayAttack on " + role.name);
                     role.SendMessage("DelayAttack");
+                    if (role is CasterRole)
+                    {
+                        _castEnds.Add((role, Time.time + 0.3f));
+                    }
                 }
             }
         }
@@ -127,9 +142,21 @@ namespace Example
             RunFrames(1);
         }
 
-        /// <summary>Physics reports that mover's trigger touched the other's collider.</summary>
-        public void Contact(Component mover, Component other) =>
-            mover.SendMessage("OnTriggerEnter2D", other.GetComponent<Collider2D>());
+        /// <summary>
+        /// Physics reports that mover's trigger touched the other's collider; only enabled
+        /// colliders on active objects touch. Returns whether the contact was reported.
+        /// </summary>
+        public bool Contact(Component mover, Component other)
+        {
+            var own = mover.GetComponentInChildren<Collider2D>();
+            var collider = other.GetComponent<Collider2D>();
+            if (!own || !own.enabled || !collider || !collider.enabled || !collider.gameObject.activeInHierarchy)
+            {
+                return false;
+            }
+            mover.SendMessage("OnTriggerEnter2D", collider);
+            return true;
+        }
 
         /// <summary>A tap on a collider released over it.</summary>
         public void Tap(Component target) => target.SendMessage("OnMouseUpAsButton");

@@ -74,7 +74,11 @@ namespace Example
             game.Run(0.1f);
 
             Console.WriteLine("Contact: spear hits the enemy's head");
-            game.Contact(spear, head);
+            if (!game.Contact(spear, head))
+            {
+                Console.WriteLine("  no contact");
+                return 1;
+            }
             game.Run(1);
             Console.WriteLine($"Enemy dead {enemy.IsDead}; score {start.CurScoreTxt.text}; gold {start.GoldTxt.text}; kills {DataManager.Instance.EnemyCountDefeat}, headshots {DataManager.Instance.EnemyCountHeatshot}; progress {EnemyManager.Instance.Progress:P0}");
 

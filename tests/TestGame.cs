@@ -61,7 +61,8 @@ namespace Tests
         {
             var spear = Throw(game, new Vector2(-150, -100));
             Assert.NotNull(spear);
-            game.Contact(spear, part);
+            game.Run(0.1f);
+            Assert.True(game.Contact(spear, part));
             game.Run(0.4f);
             return spear;
         }
