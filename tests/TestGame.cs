@@ -67,6 +67,10 @@ namespace Tests
             return spear;
         }
 
+        /// <summary>A view the game instantiated under the UI canvas.</summary>
+        public static T InCanvas<T>() where T : Component =>
+            GameObject.Find("UICanvas").transform.Cast<Transform>().Select(t => t.GetComponent<T>()).FirstOrDefault(c => c != null);
+
         public static Transform Part(RoleBase role, string name) => role.transform.Find(name);
 
         /// <summary>Kills each enemy with a head shot until the round ends or the boss appears.</summary>
