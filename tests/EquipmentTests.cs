@@ -80,12 +80,10 @@ namespace Tests
         [Fact]
         public void Job10_GiftHelmetDoublesKillGold()
         {
-            var game = TestGame.Boot(() =>
+            var game = TestGame.BootInLevel(out var enemy, () =>
             {
-                PlayerPrefs.SetInt("GuideAttack", 1);
                 PlayerPrefs.SetInt("EquipedHelmetId", 4);
             });
-            var enemy = TestGame.StartLevel(game);
             TestGame.Shoot(game, TestGame.Part(enemy, "Head"));
             Assert.Equal(20, DataManager.Instance.Gold);
         }

@@ -57,8 +57,7 @@ namespace Tests
         [Fact]
         public void Job04_HitsScoreByPartAndHelmetsApplesAndKillsCount()
         {
-            var game = TestGame.Boot(() => PlayerPrefs.SetInt("GuideAttack", 1));
-            var enemy = TestGame.StartLevel(game);
+            var game = TestGame.BootInLevel(out var enemy);
             var progress = StartView.Instance.LevelProgressTrans;
 
             TestGame.Shoot(game, TestGame.Part(enemy, "ArmLeft"));
@@ -101,12 +100,10 @@ namespace Tests
         [Fact]
         public void Job05_FirstUseOfAWeaponAlwaysTriggersItsSkill()
         {
-            var game = TestGame.Boot(() =>
+            var game = TestGame.BootInLevel(out var enemy, () =>
             {
-                PlayerPrefs.SetInt("GuideAttack", 1);
                 PlayerPrefs.SetInt("EquipedWeaponId", 9);
             });
-            var enemy = TestGame.StartLevel(game);
 
             var spear = TestGame.Shoot(game, TestGame.Part(enemy, "ArmLeft"));
 
@@ -118,12 +115,10 @@ namespace Tests
         [Fact]
         public void Job05_GoldHammerSkillGivesGoldOnHit()
         {
-            var game = TestGame.Boot(() =>
+            var game = TestGame.BootInLevel(out var enemy, () =>
             {
-                PlayerPrefs.SetInt("GuideAttack", 1);
                 PlayerPrefs.SetInt("EquipedWeaponId", 5);
             });
-            var enemy = TestGame.StartLevel(game);
 
             TestGame.Shoot(game, TestGame.Part(enemy, "ArmLeft"));
 
@@ -134,8 +129,7 @@ namespace Tests
         [Fact]
         public void Job06_EnemiesFightBackUntilTheFailScreenThenContinueOrRestart()
         {
-            var game = TestGame.Boot(() => PlayerPrefs.SetInt("GuideAttack", 1));
-            var enemy = TestGame.StartLevel(game);
+            var game = TestGame.BootInLevel(out var enemy);
             TestGame.Shoot(game, TestGame.Part(enemy, "Head"));
             var archer = TestGame.WaitEnemy(game);
             var player = PlayerMgr.Instance.PlayerContrl;
@@ -172,8 +166,7 @@ namespace Tests
             LF.Unity.RewardVideoAd.NoFill = true;
             try
             {
-                var game = TestGame.Boot(() => PlayerPrefs.SetInt("GuideAttack", 1));
-                TestGame.StartLevel(game);
+                var game = TestGame.BootInLevel(out _);
                 GameControl.Instance.Fail();
                 game.Run(2);
 
@@ -213,8 +206,7 @@ namespace Tests
         [Fact]
         public void Job07_WinningLevelsBringsTheBossChestRewardsAndNextLevel()
         {
-            var game = TestGame.Boot(() => PlayerPrefs.SetInt("GuideAttack", 1));
-            TestGame.StartLevel(game);
+            var game = TestGame.BootInLevel(out _);
             TestGame.ClearLevel(game);
             game.Run(1);
             Assert.Equal(2, DataManager.Instance.Level);
@@ -262,8 +254,7 @@ namespace Tests
         [Fact]
         public void Job08_PauseResumeRestartAndReturnToMenu()
         {
-            var game = TestGame.Boot(() => PlayerPrefs.SetInt("GuideAttack", 1));
-            var enemy = TestGame.StartLevel(game);
+            var game = TestGame.BootInLevel(out var enemy);
             TestGame.Shoot(game, TestGame.Part(enemy, "Head"));
 
             PlayView.Instance.ShowPauseView();

@@ -158,12 +158,10 @@ namespace Tests
         [Fact]
         public void EnemiesTakeFreeLanesWithShrinkingSpawnGaps()
         {
-            var game = TestGame.Boot(() =>
+            var game = TestGame.BootInLevel(out var first, () =>
             {
-                PlayerPrefs.SetInt("GuideAttack", 1);
                 PlayerPrefs.SetInt("Level", 10);
             });
-            var first = TestGame.StartLevel(game);
             TestGame.Shoot(game, TestGame.Part(first, "Head"));
             var times = new List<float>();
             for (int i = 0; i < 400 && EnemyManager.Instance.RoleList.Count < 4; i++)

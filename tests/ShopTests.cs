@@ -129,8 +129,7 @@ namespace Tests
         [Fact]
         public void Job18_InterstitialsShowBetweenLevelsUnlessAdsAreRemoved()
         {
-            var game = TestGame.Boot(() => PlayerPrefs.SetInt("GuideAttack", 1));
-            TestGame.StartLevel(game);
+            var game = TestGame.BootInLevel(out _);
             PlayView.Instance.OnClickReturn();
             Assert.Equal(1, LF.Unity.LF.InterstitialAd.ShowCount);
             Assert.Contains("AdsShowInterstitial", game.Events);

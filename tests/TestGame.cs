@@ -23,6 +23,18 @@ namespace Tests
             return game;
         }
 
+        /// <summary>Boots past the attack guide, with any more saved values, and starts a level.</summary>
+        public static Game BootInLevel(out RoleBase enemy, Action prefs = null)
+        {
+            var game = Boot(() =>
+            {
+                PlayerPrefs.SetInt("GuideAttack", 1);
+                prefs?.Invoke();
+            });
+            enemy = StartLevel(game);
+            return game;
+        }
+
         /// <summary>Starts a level from the start screen and waits for the first enemy.</summary>
         public static RoleBase StartLevel(Game game)
         {
