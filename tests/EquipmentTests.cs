@@ -80,10 +80,7 @@ namespace Tests
         [Fact]
         public void Job10_GiftHelmetDoublesKillGold()
         {
-            var game = TestGame.BootInLevel(out var enemy, () =>
-            {
-                PlayerPrefs.SetInt("EquipedHelmetId", 4);
-            });
+            var game = TestGame.BootInLevel(out var enemy, () => PlayerPrefs.SetInt("EquipedHelmetId", 4));
             TestGame.Shoot(game, TestGame.Part(enemy, "Head"));
             Assert.Equal(20, DataManager.Instance.Gold);
         }

@@ -100,10 +100,7 @@ namespace Tests
         [Fact]
         public void Job05_FirstUseOfAWeaponAlwaysTriggersItsSkill()
         {
-            var game = TestGame.BootInLevel(out var enemy, () =>
-            {
-                PlayerPrefs.SetInt("EquipedWeaponId", 9);
-            });
+            var game = TestGame.BootInLevel(out var enemy, () => PlayerPrefs.SetInt("EquipedWeaponId", 9));
 
             var spear = TestGame.Shoot(game, TestGame.Part(enemy, "ArmLeft"));
 
@@ -115,10 +112,7 @@ namespace Tests
         [Fact]
         public void Job05_GoldHammerSkillGivesGoldOnHit()
         {
-            var game = TestGame.BootInLevel(out var enemy, () =>
-            {
-                PlayerPrefs.SetInt("EquipedWeaponId", 5);
-            });
+            var game = TestGame.BootInLevel(out var enemy, () => PlayerPrefs.SetInt("EquipedWeaponId", 5));
 
             TestGame.Shoot(game, TestGame.Part(enemy, "ArmLeft"));
 

@@ -158,10 +158,7 @@ namespace Tests
         [Fact]
         public void EnemiesTakeFreeLanesWithShrinkingSpawnGaps()
         {
-            var game = TestGame.BootInLevel(out var first, () =>
-            {
-                PlayerPrefs.SetInt("Level", 10);
-            });
+            var game = TestGame.BootInLevel(out var first, () => PlayerPrefs.SetInt("Level", 10));
             TestGame.Shoot(game, TestGame.Part(first, "Head"));
             var times = new List<float>();
             for (int i = 0; i < 400 && EnemyManager.Instance.RoleList.Count < 4; i++)
