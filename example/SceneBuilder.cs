@@ -428,8 +428,11 @@ namespace Example
             reward.CellObj = Child(reward.ContentObj, "Cell", true);
             reward.CellObj.AddComponent<BoxRewardCell>().BoxRewardContrl = reward;
             reward.CellIcon = Filled<BoxRewardIcon>(Child(reward.CellObj, "Icon"));
+            // The bottom-row icon has no light.
             reward.CellDownObj = Child(reward.ContentObj, "DownCell");
-            Filled<BoxRewardIcon>(reward.CellDownObj);
+            var down = reward.CellDownObj.AddComponent<BoxRewardIcon>();
+            down.IconSprite = Child(reward.CellDownObj, "Icon").AddComponent<SpriteRenderer>();
+            down.BgSprite = Child(reward.CellDownObj, "Bg").AddComponent<SpriteRenderer>();
             reward.BtnObj = Child(reward.ContentObj, "Buttons", true);
             reward.OneBtnTrans = Child(reward.BtnObj, "One", true).transform;
             reward.OneBtnTrans.localPosition = new Vector3(-200, -300);

@@ -17,7 +17,7 @@ namespace Tests
         public static Game Boot(Action prefs = null, string path = null, int width = 1920, int height = 1080)
         {
             EngineHost.Output = _ => { };
-            EngineHost.ThrowExceptions = false;
+            EngineHost.ThrowExceptions = true;
             var game = Game.Boot(path ?? NewPrefsPath(), width, height, prefs);
             game.Run(0.5f);
             return game;
