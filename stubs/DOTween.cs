@@ -4,7 +4,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -14,18 +13,12 @@ namespace DG.Tweening
 
     public enum Ease
     {
-        Unset,
-        Linear,
-        OutQuad,
-        InOutQuad
+        Linear
     }
 
     public enum RotateMode
     {
-        Fast,
-        FastBeyond360,
-        WorldAxisAdd,
-        LocalAxisAdd
+        Fast
     }
 
     public class Tween
@@ -42,9 +35,6 @@ namespace DG.Tweening
         internal bool _started;
         internal Action _begin;
         internal Action<float> _apply;
-
-        public bool IsActive() => !_killed;
-        public bool IsPlaying() => !_killed && !_paused;
 
         public void Pause() => _paused = true;
         public void Play() => _paused = false;

@@ -10,8 +10,7 @@ namespace UnityEngine.Purchasing
     public enum ProductType
     {
         Consumable,
-        NonConsumable,
-        Subscription
+        NonConsumable
     }
 
     public enum PurchaseProcessingResult
@@ -22,21 +21,12 @@ namespace UnityEngine.Purchasing
 
     public enum PurchaseFailureReason
     {
-        PurchasingUnavailable,
-        ExistingPurchasePending,
-        ProductUnavailable,
-        SignatureInvalid,
-        UserCancelled,
-        PaymentDeclined,
-        DuplicateTransaction,
-        Unknown
+        PaymentDeclined
     }
 
     public enum InitializationFailureReason
     {
-        PurchasingUnavailable,
-        NoProductsAvailable,
-        AppNotKnown
+        PurchasingUnavailable
     }
 
     public class ProductDefinition
@@ -69,7 +59,6 @@ namespace UnityEngine.Purchasing
         internal readonly List<Product> _products = new List<Product>();
 
         public Product WithID(string id) => _products.FirstOrDefault(p => p.definition.id == id);
-        public Product[] all => _products.ToArray();
     }
 
     public class PurchaseEventArgs

@@ -6,9 +6,7 @@ namespace TMPro
 {
     public enum TextAlignmentOptions
     {
-        Left,
-        Center,
-        Right
+        Center
     }
 
     public class TMP_FontAsset : Object

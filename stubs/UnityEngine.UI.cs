@@ -7,8 +7,6 @@ namespace UnityEngine
     public class CanvasGroup : Behaviour
     {
         public float alpha = 1f;
-        public bool interactable = true;
-        public bool blocksRaycasts = true;
     }
 }
 
@@ -29,8 +27,6 @@ namespace UnityEngine.UI
         public enum Type
         {
             Simple,
-            Sliced,
-            Tiled,
             Filled
         }
 
@@ -62,7 +58,6 @@ namespace UnityEngine.UI
 
     public class ScrollRect : Behaviour, EventSystems.IBeginDragHandler, EventSystems.IDragHandler, EventSystems.IEndDragHandler
     {
-        public RectTransform content;
         public float verticalNormalizedPosition = 1f;
         public bool Dragging { get; private set; }
         public Vector2 DragDelta { get; private set; }

@@ -25,7 +25,7 @@ namespace Tests
             var text = textObj.AddComponent<TextMeshProUGUI>();
             var skinText = textObj.AddComponent<SkinTextColorPos>();
             skinText.Pos1 = new Vector2(10, 20);
-            skinText.FontColor1 = Color.black;
+            skinText.FontColor1 = new Color(0, 0, 0);
             game.RunFrames(1);
             Assert.Same(skinImage.Sprite2, image.sprite);
 

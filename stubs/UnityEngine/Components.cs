@@ -25,8 +25,6 @@ namespace UnityEngine
         public bool simulated = true;
         public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
 
-        public Vector2 position => transform.position;
-
         public void AddForce(Vector2 force) => velocity += force / mass * Time.fixedDeltaTime;
 
         public void AddTorque(float torque) => angularVelocity += torque / mass * Time.fixedDeltaTime;
@@ -48,26 +46,18 @@ namespace UnityEngine
 
     public class Collider2D : Behaviour
     {
-        public bool isTrigger = true;
     }
 
     public class BoxCollider2D : Collider2D
     {
-        public Vector2 size = Vector2.one;
     }
 
     public class CircleCollider2D : Collider2D
-    {
-        public float radius = 0.5f;
-    }
-
-    public class PolygonCollider2D : Collider2D
     {
     }
 
     public class HingeJoint2D : Behaviour
     {
-        public Rigidbody2D connectedBody;
     }
 
     public static class Physics2D
@@ -96,7 +86,6 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public Material sharedMaterial;
-        public Material material;
         public int sortingOrder;
         public string sortingLayerName = "Default";
     }
@@ -113,15 +102,6 @@ namespace UnityEngine
 
     public class LineRenderer : Renderer
     {
-        public Vector3[] points = new Vector3[0];
-
-        public int positionCount
-        {
-            get => points.Length;
-            set => System.Array.Resize(ref points, value);
-        }
-
-        public void SetPosition(int index, Vector3 position) => points[index] = position;
     }
 
     /// <summary>Holds parameters and triggers; the host plays the clips and sends their events.</summary>
@@ -139,8 +119,6 @@ namespace UnityEngine
             }
         }
 
-        public void ResetTrigger(string name) => _triggers.Remove(name);
-
         public void SetInteger(string name, int value)
         {
             int i = _intNames.IndexOf(name);
@@ -155,15 +133,6 @@ namespace UnityEngine
             }
         }
 
-        public int GetInteger(string name)
-        {
-            int i = _intNames.IndexOf(name);
-            return i < 0 ? 0 : _intValues[i];
-        }
-
-        public void Play(string stateName)
-        {
-        }
     }
 
     public class AudioSource : Behaviour
@@ -181,7 +150,6 @@ namespace UnityEngine
             _playFrame = Time.frameCount;
         }
 
-        public void Stop() => _playFrame = -1;
     }
 
     public class ParticleSystem : Component
@@ -209,7 +177,6 @@ namespace UnityEngine
 
     public enum TextAnchor
     {
-        UpperLeft,
         MiddleCenter
     }
 

@@ -63,28 +63,11 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue = 0) =>
             _values.TryGetValue(key, out var v) && !(v is string) ? Convert.ToInt32(v) : defaultValue;
 
-        public static float GetFloat(string key, float defaultValue = 0f) =>
-            _values.TryGetValue(key, out var v) && !(v is string) ? Convert.ToSingle(v) : defaultValue;
-
         public static string GetString(string key, string defaultValue = "") =>
             _values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
 
         public static void SetInt(string key, int value) => Set(key, value);
-        public static void SetFloat(string key, float value) => Set(key, value);
         public static void SetString(string key, string value) => Set(key, value);
-        public static bool HasKey(string key) => _values.ContainsKey(key);
-
-        public static void DeleteKey(string key)
-        {
-            _values.Remove(key);
-            Save();
-        }
-
-        public static void DeleteAll()
-        {
-            _values.Clear();
-            Save();
-        }
 
         private static void Set(string key, object value)
         {
@@ -213,10 +196,7 @@ namespace UnityEngine
     public enum TouchPhase
     {
         Began,
-        Moved,
-        Stationary,
-        Ended,
-        Canceled
+        Ended
     }
 
     public struct Touch
@@ -255,7 +235,6 @@ namespace UnityEngine
 
     public enum RuntimePlatform
     {
-        WindowsPlayer,
         LinuxPlayer,
         IPhonePlayer,
         Android
@@ -265,7 +244,6 @@ namespace UnityEngine
     {
         public static int targetFrameRate { get; set; } = -1;
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-        public static bool isPlaying => true;
         public static readonly List<string> OpenedUrls = new List<string>();
 
         public static void OpenURL(string url)

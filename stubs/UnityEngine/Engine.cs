@@ -212,7 +212,6 @@ namespace UnityEngine
             var go = new GameObject(src.name, src.transform is RectTransform);
             go._activeSelf = src._activeSelf;
             go.tag = src.tag;
-            go.layer = src.layer;
             map[src] = go;
             map[src.transform] = go.transform;
             go.transform.localPosition = src.transform.localPosition;

@@ -60,8 +60,6 @@ namespace UnityEngine
             }
         }
 
-        public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
-
         public static void DontDestroyOnLoad(Object target)
         {
         }
@@ -75,7 +73,6 @@ namespace UnityEngine
         private readonly Transform _transform;
 
         public string tag = "Untagged";
-        public int layer;
 
         public GameObject() : this("New Game Object", false)
         {
@@ -323,15 +320,6 @@ namespace UnityEngine
             return co;
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null)
-            {
-                routine._done = true;
-                _coroutines.Remove(routine);
-            }
-        }
-
         public void StopAllCoroutines()
         {
             foreach (var co in _coroutines)
@@ -345,11 +333,7 @@ namespace UnityEngine
 
         public void CancelInvoke(string methodName) => _invokes.RemoveAll(i => i.method == methodName);
 
-        public void CancelInvoke() => _invokes.Clear();
-
         public bool IsInvoking(string methodName) => _invokes.Any(i => i.method == methodName);
-
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class Transform : Component, IEnumerable
@@ -410,8 +394,6 @@ namespace UnityEngine
             set => rotation = Quaternion.FromToRotation(Vector3.right, value);
         }
 
-        public Vector3 up => rotation * Vector3.up;
-
         public Transform parent
         {
             get => _parent;
@@ -424,8 +406,6 @@ namespace UnityEngine
 
         public Transform GetChild(int index) => _children[index];
 
-        public int GetSiblingIndex() => _parent != null ? _parent._children.IndexOf(this) : 0;
-
         public void SetSiblingIndex(int index)
         {
             if (_parent == null)
@@ -433,11 +413,9 @@ namespace UnityEngine
                 return;
             }
             _parent._children.Remove(this);
-            index = Mathf.Clamp(index, 0, _parent._children.Count);
+            index = Math.Max(0, Math.Min(index, _parent._children.Count));
             _parent._children.Insert(index, this);
         }
-
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
 
         public Transform Find(string path)
         {
@@ -497,10 +475,5 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         public Vector2 sizeDelta;
-        public Vector2 anchoredPosition
-        {
-            get => localPosition;
-            set => localPosition = value;
-        }
     }
 }
