@@ -96,10 +96,18 @@ namespace Example
             return go;
         }
 
+        /// <summary>A prefab asset that scripts reference directly, not through Resources.</summary>
+        private static GameObject Asset(string name, string tag = "Untagged", bool rect = false)
+        {
+            var go = rect ? EngineHost.NewPrefab(name, typeof(RectTransform)) : EngineHost.NewPrefab(name);
+            go.tag = tag;
+            return go;
+        }
+
+        /// <summary>A prefab asset loaded by Resources path.</summary>
         private static GameObject Prefab(string path, string tag = "Untagged", bool rect = false)
         {
-            var go = rect ? EngineHost.NewPrefab(path, typeof(RectTransform)) : EngineHost.NewPrefab(path);
-            go.tag = tag;
+            var go = Asset(path, tag, rect);
             EngineHost.RegisterPrefab(path, go);
             return go;
         }
@@ -190,17 +198,17 @@ namespace Example
             switch (e)
             {
                 case WeaponEffect2 poison:
-                    poison.HitEffectPrefabObj = Prefab("Effect/Poison");
+                    poison.HitEffectPrefabObj = Asset("Poison");
                     poison.HitEffectPrefabObj.AddComponent<WeaponEffect2Poison>();
                     break;
                 case WeaponEffect7 split:
-                    split.EffectPrefab = Prefab("Effect/Split");
+                    split.EffectPrefab = Asset("Split");
                     break;
                 case WeaponEffect10 copy:
-                    copy.HitEffectPrefab = Prefab("Effect/Copy");
+                    copy.HitEffectPrefab = Asset("Copy");
                     break;
                 case WeaponEffect12 lightning:
-                    lightning.EffectPrefab = Prefab("Effect/Lightning");
+                    lightning.EffectPrefab = Asset("Lightning");
                     lightning.EffectPrefab.AddComponent<AudioSource>();
                     break;
             }
@@ -256,7 +264,7 @@ namespace Example
             BuildCommon(role, body, head);
             control.CasterRole = role;
             control.PlayerEquipmentContrl = equipment;
-            var cover = Prefab("Effect/ProtectiveCover", "ProtectiveCover");
+            var cover = Asset("ProtectiveCover", "ProtectiveCover");
             cover.AddComponent<CircleCollider2D>();
             cover.AddComponent<SpriteRenderer>();
             cover.AddComponent<WeaponEffect8ProtectiveCover>();
