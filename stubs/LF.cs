@@ -1,8 +1,8 @@
 // Stand-in for the LF ads, store and tracking SDK (LF.Native, and the LF.Unity classes that
 // src/LF does not hold): an ad service, so no real ads. A rewarded video is loaded once its
 // callback is registered after LF.Init; Show calls shown, completed, then closed, and the next
-// video loads. An interstitial Show calls shown then closed. NoFill and ShowFails are switches
-// only tests use. EventTracker records and logs events; Feedback logs.
+// video loads; without a video Show fails. An interstitial Show calls shown then closed. NoFill is
+// a switch only tests use. EventTracker records and logs events; Feedback logs.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -50,9 +50,6 @@ namespace LF.Unity
         /// <summary>Test switch: no video ever loads.</summary>
         public static bool NoFill;
 
-        /// <summary>Test switch: showing fails.</summary>
-        public static bool ShowFails;
-
         private Action<string> _didReceive;
         private bool _loaded;
 
@@ -76,7 +73,7 @@ namespace LF.Unity
 
         public void Show(string strategyId, Action<string> didComplete, Action<string> didShow, Action<string> didFail, Action<string> didClose)
         {
-            if (!isAvailable(strategyId) || ShowFails)
+            if (!isAvailable(strategyId))
             {
                 didFail?.Invoke(strategyId);
                 return;
@@ -91,9 +88,6 @@ namespace LF.Unity
 
     public class InterstitialAd : MonoBehaviour
     {
-        /// <summary>Test switch: showing fails.</summary>
-        public static bool ShowFails;
-
         public int ShowCount;
 
         public void CheckPreloadAd(string strategyId)
@@ -102,11 +96,6 @@ namespace LF.Unity
 
         public void Show(string strategyId, Action<string> didShow, Action<string> didFail, Action<string> didClose)
         {
-            if (ShowFails)
-            {
-                didFail?.Invoke(strategyId);
-                return;
-            }
             ShowCount++;
             didShow?.Invoke(strategyId);
             didClose?.Invoke(strategyId);
