@@ -78,7 +78,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job10_GiftHelmetDoublesKillGold()
+        public void GiftHelmetDoublesKillGold()
         {
             var game = TestGame.BootInLevel(out var enemy, () => PlayerPrefs.SetInt("EquipedHelmetId", 4));
             TestGame.Shoot(game, TestGame.Part(enemy, "Head"));

@@ -110,7 +110,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job05_GoldHammerSkillGivesGoldOnHit()
+        public void GoldHammerSkillGivesGoldOnHit()
         {
             var game = TestGame.BootInLevel(out var enemy, () => PlayerPrefs.SetInt("EquipedWeaponId", 5));
 
@@ -155,7 +155,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job06_FailScreenOffersOnlyRestartWithoutALoadedVideo()
+        public void FailScreenOffersOnlyRestartWithoutALoadedVideo()
         {
             LF.Unity.RewardVideoAd.NoFill = true;
             try

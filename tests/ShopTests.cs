@@ -143,7 +143,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job18_AdButtonsStayCoveredWhileNoVideoIsLoaded()
+        public void AdButtonsStayCoveredWhileNoVideoIsLoaded()
         {
             LF.Unity.RewardVideoAd.NoFill = true;
             try
