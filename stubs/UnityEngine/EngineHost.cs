@@ -50,10 +50,6 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Runs frames until this many unscaled seconds have passed.</summary>
-        public static void RunSeconds(float seconds, float deltaTime = 1f / 60f) =>
-            RunFrames(Math.Max(1, (int)Math.Ceiling(seconds / deltaTime)), deltaTime);
-
         public static void PointerDown(Vector2 screen)
         {
             Input.mousePosition = screen;
@@ -71,8 +67,6 @@ namespace UnityEngine
 
         /// <summary>True once for each SetTrigger since the last take: the clip that would play.</summary>
         public static bool TakeTrigger(Animator animator, string name) => animator && animator._triggers.Remove(name);
-
-        public static void Pause(bool paused) => Engine.Broadcast("OnApplicationPause", paused);
 
         public static void Quit() => Engine.Broadcast("OnApplicationQuit");
     }
