@@ -1,6 +1,5 @@
 using System;
 using System.Reflection;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -14,7 +13,7 @@ namespace Example
     {
         private static readonly Assembly _gameAssembly = typeof(GameManager).Assembly;
 
-        internal static GameObject Child(Component parent, string name, bool rect = false)
+        private static GameObject Child(Component parent, string name, bool rect = false)
         {
             var go = rect ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
             go.transform.SetParent(parent.transform, false);
@@ -27,7 +26,7 @@ namespace Example
         /// Gives each empty serialized reference field of a script a blank child of its type, and
         /// fills that child's own script fields the same way. Arrays get one element.
         /// </summary>
-        internal static void Fill(Component c)
+        private static void Fill(Component c)
         {
             bool rect = c.transform is RectTransform;
             for (Type t = c.GetType(); t != null && t.Assembly == _gameAssembly; t = t.BaseType)

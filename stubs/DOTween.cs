@@ -39,19 +39,7 @@ namespace DG.Tweening
         public void Pause() => _paused = true;
         public void Play() => _paused = false;
 
-        public void Kill(bool complete = false)
-        {
-            if (_killed)
-            {
-                return;
-            }
-            _killed = true;
-            if (complete)
-            {
-                _apply?.Invoke(1);
-                onComplete?.Invoke();
-            }
-        }
+        public void Kill() => _killed = true;
     }
 
     public class Tweener : Tween
@@ -68,15 +56,12 @@ namespace DG.Tweening
 
         internal static void Clear() => _tweens.Clear();
 
-        public static int Kill(object target)
+        internal static void Kill(object target)
         {
-            int count = 0;
-            foreach (var t in _tweens.Where(t => !t._killed && Equals(t._target, target)).ToList())
+            foreach (var t in _tweens.Where(t => Equals(t._target, target)))
             {
                 t.Kill();
-                count++;
             }
-            return count;
         }
 
         internal static Tweener To(object target, float duration, Action begin, Action<float> apply)
@@ -206,6 +191,6 @@ namespace DG.Tweening
         public static Tweener DOVerticalNormalizedPos(this ScrollRect s, float end, float duration, bool snapping = false) =>
             DOTween.Float(s, () => s.verticalNormalizedPosition, v => s.verticalNormalizedPosition = v, end, duration);
 
-        public static int DOKill(this Component c, bool complete = false) => DOTween.Kill(c);
+        public static void DOKill(this Component c) => DOTween.Kill(c);
     }
 }

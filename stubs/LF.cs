@@ -88,15 +88,12 @@ namespace LF.Unity
 
     public class InterstitialAd : MonoBehaviour
     {
-        public int ShowCount;
-
         public void CheckPreloadAd(string strategyId)
         {
         }
 
         public void Show(string strategyId, Action<string> didShow, Action<string> didFail, Action<string> didClose)
         {
-            ShowCount++;
             didShow?.Invoke(strategyId);
             didClose?.Invoke(strategyId);
         }

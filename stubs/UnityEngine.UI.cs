@@ -60,10 +60,9 @@ namespace UnityEngine.UI
     {
         public float verticalNormalizedPosition = 1f;
         public bool Dragging { get; private set; }
-        public Vector2 DragDelta { get; private set; }
 
         public void OnBeginDrag(EventSystems.PointerEventData eventData) => Dragging = true;
-        public void OnDrag(EventSystems.PointerEventData eventData) => DragDelta += eventData.delta;
+        public void OnDrag(EventSystems.PointerEventData eventData) => Dragging = true;
         public void OnEndDrag(EventSystems.PointerEventData eventData) => Dragging = false;
     }
 }
@@ -80,7 +79,6 @@ namespace UnityEngine.EventSystems
     public class PointerEventData : BaseEventData
     {
         public Vector2 position;
-        public Vector2 delta;
 
         public PointerEventData(EventSystem eventSystem) : base(eventSystem)
         {
@@ -94,7 +92,7 @@ namespace UnityEngine.EventSystems
 
     public class EventSystem : Behaviour
     {
-        public static EventSystem current { get; set; }
+        public static EventSystem current { get; }
 
         public bool IsPointerOverGameObject(int pointerId) => false;
 

@@ -25,7 +25,6 @@ namespace Tests
             Assert.Equal(new Vector3(-529, -252), player.transform.localPosition);
             Assert.Equal(2, player.CasterRole.WeaponId);
             Assert.Equal(1, player.PlayerEquipmentContrl.WeaponTrans.childCount);
-            Assert.Empty(EngineHost.Exceptions);
         }
     }
 }

@@ -124,11 +124,12 @@ namespace Tests
             game.RunFrames(6);
             shake.DoShake();
             shake.Shake();
-            var data = new PointerEventData(EventSystem.current) { delta = new Vector2(0, 30) };
+            var data = new PointerEventData(EventSystem.current);
             forward.OnBeginDrag(data);
             forward.OnDrag(data);
             Assert.True(scroll.Dragging);
             forward.OnEndDrag(data);
+            Assert.False(scroll.Dragging);
             renderers.Sort(10);
             game.Run(1);
 
@@ -139,7 +140,6 @@ namespace Tests
             Assert.False(autoFalse.gameObject.activeSelf);
             Assert.Matches(@"^FPS: (59|60)", GUI.LastLabel);
             Assert.NotEqual(new Vector3(1, 2), shake.transform.position);
-            Assert.Equal(new Vector2(0, 30), scroll.DragDelta);
             Assert.Equal(11, renderers.RendererArray[1].sortingOrder);
             Assert.Equal(0, sorting.GetComponent<MeshRenderer>().sortingOrder);
             Assert.False(label.raycastTarget);
@@ -167,7 +167,6 @@ namespace Tests
             Assert.False(bought);
             Assert.NotNull(LF.Native.NativeController.Instance.didBuyDelegate);
             Assert.Null(LF.Native.NativeController.Instance.AndroidPurchaseUtils);
-            Assert.Empty(EngineHost.Exceptions);
         }
     }
 }

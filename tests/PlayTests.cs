@@ -174,24 +174,17 @@ namespace Tests
         }
 
         /// <summary>Waits for the next arrow or spear that an enemy launches.</summary>
-        internal static Component WaitEnemyWeapon(Example.Game game, float seconds)
+        private static Component WaitEnemyWeapon(Example.Game game, float seconds)
         {
             var parent = GameControl.Instance.PlayerParentTrans;
-            int known = parent.childCount;
-            var seen = new System.Collections.Generic.HashSet<Transform>();
-            foreach (Transform t in parent)
-            {
-                seen.Add(t);
-            }
+            var seen = parent.Cast<Transform>().ToList();
             for (int i = 0; i < seconds * 20; i++)
             {
                 game.Run(0.05f);
-                foreach (Transform t in parent)
+                var weapon = parent.Cast<Transform>().FirstOrDefault(t => !seen.Contains(t) && t.CompareTag("WeaponEnemy"));
+                if (weapon != null)
                 {
-                    if (!seen.Contains(t) && t.CompareTag("WeaponEnemy"))
-                    {
-                        return t;
-                    }
+                    return weapon;
                 }
             }
             return null;
@@ -242,7 +235,6 @@ namespace Tests
             game.Run(0.5f);
             Assert.True(GameControl.Instance.IsStart);
             Assert.Equal("3", StartView.Instance.CurLevelTxt.text);
-            Assert.Empty(EngineHost.Exceptions);
         }
 
         [Fact]

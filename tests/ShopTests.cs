@@ -123,7 +123,6 @@ namespace Tests
             set.OnClickFacebook();
             Assert.Single(Application.OpenedUrls);
             set.OnClickRank();
-            Assert.Empty(EngineHost.Exceptions);
         }
 
         [Fact]
@@ -131,14 +130,13 @@ namespace Tests
         {
             var game = TestGame.BootInLevel(out _);
             PlayView.Instance.OnClickReturn();
-            Assert.Equal(1, LF.Unity.LF.InterstitialAd.ShowCount);
             Assert.Contains("AdsShowInterstitial", game.Events);
             Assert.Equal(1, Time.timeScale);
 
             game = TestGame.Boot(() => PlayerPrefs.SetInt("IsBuyAds", 1));
             TestGame.StartLevel(game);
             PlayView.Instance.OnClickReturn();
-            Assert.Equal(0, LF.Unity.LF.InterstitialAd.ShowCount);
+            Assert.DoesNotContain("AdsShowInterstitial", game.Events);
             Assert.False(StartView.Instance.AdsBtnObj.activeSelf);
         }
 

@@ -86,12 +86,12 @@ namespace Tests
         public static Transform Part(RoleBase role, string name) => role.transform.Find(name);
 
         /// <summary>Kills each enemy with a head shot until the round ends or the boss appears.</summary>
-        public static void ClearLevel(Game game, bool stopAtBoss = true)
+        public static void ClearLevel(Game game)
         {
             for (int i = 0; i < 40 && GameControl.Instance.IsStart && !GameControl.Instance.IsSuccess; i++)
             {
                 var enemy = WaitEnemy(game);
-                if (enemy == null || (stopAtBoss && enemy.IsBoss))
+                if (enemy == null || enemy.IsBoss)
                 {
                     return;
                 }

@@ -8,8 +8,7 @@ namespace UnityEngine
     public enum RigidbodyType2D
     {
         Dynamic,
-        Kinematic,
-        Static
+        Kinematic
     }
 
     /// <summary>
@@ -104,12 +103,10 @@ namespace UnityEngine
     {
     }
 
-    /// <summary>Holds parameters and triggers; the host plays the clips and sends their events.</summary>
+    /// <summary>Holds triggers; the host plays the clips and sends their events.</summary>
     public class Animator : Behaviour
     {
         internal List<string> _triggers = new List<string>();
-        internal List<string> _intNames = new List<string>();
-        internal List<int> _intValues = new List<int>();
 
         public void SetTrigger(string name)
         {
@@ -119,20 +116,10 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>No clip here reads a parameter.</summary>
         public void SetInteger(string name, int value)
         {
-            int i = _intNames.IndexOf(name);
-            if (i < 0)
-            {
-                _intNames.Add(name);
-                _intValues.Add(value);
-            }
-            else
-            {
-                _intValues[i] = value;
-            }
         }
-
     }
 
     public class AudioSource : Behaviour
@@ -149,7 +136,6 @@ namespace UnityEngine
             PlayCount++;
             _playFrame = Time.frameCount;
         }
-
     }
 
     public class ParticleSystem : Component

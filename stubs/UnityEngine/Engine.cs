@@ -13,13 +13,11 @@ namespace UnityEngine
     internal static class Engine
     {
         private static readonly List<GameObject> _objects = new List<GameObject>();
-        private static readonly List<(Object obj, float time)> _pendingDestroy = new List<(Object, float)>();
+        private static readonly List<(GameObject obj, float time)> _pendingDestroy = new List<(GameObject, float)>();
         private static readonly Dictionary<(Type, string), MethodInfo> _methods = new Dictionary<(Type, string), MethodInfo>();
         private static int _building;
 
         internal static void Register(GameObject go) => _objects.Add(go);
-
-        internal static IEnumerable<GameObject> SceneObjects() => _objects.Where(g => !g._destroyed && !g.IsAsset).ToList();
 
         internal static void Reset()
         {
@@ -46,8 +44,6 @@ namespace UnityEngine
             _methods[(type, name)] = m;
             return m;
         }
-
-        internal static bool HasMethod(MonoBehaviour mb, string name) => FindMethod(mb.GetType(), name) != null;
 
         /// <summary>Calls a message method by name; errors are logged and recorded, as Unity logs them.</summary>
         internal static object CallMessage(MonoBehaviour mb, string name, object value = null)
@@ -165,7 +161,7 @@ namespace UnityEngine
             }
         }
 
-        internal static T Clone<T>(T original, Transform parent, bool world, (Vector3 pos, Quaternion rot)? pose) where T : Object
+        internal static T Clone<T>(T original, Transform parent, (Vector3 pos, Quaternion rot)? pose) where T : Object
         {
             GameObject src = original as GameObject ?? (original as Component)?.gameObject;
             if (src == null)
@@ -190,7 +186,7 @@ namespace UnityEngine
                 {
                     root.transform.SetParent(parent, false);
                 }
-                if (world && pose.HasValue)
+                if (pose.HasValue)
                 {
                     root.transform.position = pose.Value.pos;
                     root.transform.rotation = pose.Value.rot;
@@ -295,54 +291,28 @@ namespace UnityEngine
             }
         }
 
-        internal static void ScheduleDestroy(Object obj, float t) => _pendingDestroy.Add((obj, Time.time + t));
+        internal static void ScheduleDestroy(GameObject go, float t) => _pendingDestroy.Add((go, Time.time + t));
 
-        internal static void DestroyNow(Object obj)
+        private static void DestroyNow(GameObject go)
         {
-            if (!obj)
+            if (!go)
             {
                 return;
             }
-            if (obj is GameObject go)
+            if (go.activeInHierarchy)
             {
-                if (go.activeInHierarchy)
-                {
-                    Deactivate(go);
-                }
-                var all = go.GetComponentsInChildren<Component>(true);
-                foreach (var mb in all.OfType<MonoBehaviour>())
-                {
-                    if (mb._awoken)
-                    {
-                        CallMessage(mb, "OnDestroy");
-                    }
-                }
-                go.transform._parent?._children.Remove(go.transform);
-                go.transform._parent = null;
-                MarkDestroyed(go);
+                Deactivate(go);
             }
-            else if (obj is Component c && !(c is Transform))
+            foreach (var mb in go.GetComponentsInChildren<MonoBehaviour>(true))
             {
-                if (c is MonoBehaviour mb)
+                if (mb._awoken)
                 {
-                    if (mb._awoken && mb._enabled && mb._gameObject.activeInHierarchy)
-                    {
-                        CallMessage(mb, "OnDisable");
-                    }
-                    if (mb._awoken)
-                    {
-                        CallMessage(mb, "OnDestroy");
-                    }
-                    mb.StopAllCoroutines();
-                    mb._invokes.Clear();
+                    CallMessage(mb, "OnDestroy");
                 }
-                c._destroyed = true;
-                c._gameObject._components.Remove(c);
             }
-            else
-            {
-                obj._destroyed = true;
-            }
+            go.transform._parent?._children.Remove(go.transform);
+            go.transform._parent = null;
+            MarkDestroyed(go);
         }
 
         private static void MarkDestroyed(GameObject go)
@@ -364,43 +334,24 @@ namespace UnityEngine
             _objects.Remove(go);
         }
 
+        /// <summary>Runs a coroutine to its next yield: null waits a frame, WaitForSeconds scaled time.</summary>
         internal static void Step(Coroutine co)
         {
             try
             {
-                while (!co._done && co._stack.Count > 0)
+                if (co._done || !co._routine.MoveNext())
                 {
-                    var e = co._stack.Peek();
-                    if (!e.MoveNext())
-                    {
-                        co._stack.Pop();
-                        continue;
-                    }
-                    co._resumeFrame = Time.frameCount + 1;
-                    switch (e.Current)
-                    {
-                        case WaitForSeconds w:
-                            co._waitUntil = Time.time + w._seconds;
-                            return;
-                        case IEnumerator inner:
-                            co._stack.Push(inner);
-                            continue;
-                        case Coroutine other:
-                            co._waitFor = other;
-                            return;
-                        default:
-                            co._waitUntil = 0;
-                            return;
-                    }
+                    co._done = true;
+                    return;
                 }
+                co._resumeFrame = Time.frameCount + 1;
+                co._waitUntil = co._routine.Current is WaitForSeconds w ? Time.time + w._seconds : 0;
             }
             catch (Exception ex)
             {
                 co._done = true;
                 Report(ex);
-                return;
             }
-            co._done = true;
         }
 
         private static List<MonoBehaviour> Behaviours(bool activeOnly = true)
@@ -427,7 +378,7 @@ namespace UnityEngine
         {
             foreach (var mb in Behaviours())
             {
-                if (mb._started && mb.isActiveAndEnabled && !mb._destroyed && HasMethod(mb, name))
+                if (mb._started && mb.isActiveAndEnabled && !mb._destroyed)
                 {
                     CallMessage(mb, name);
                 }
@@ -488,8 +439,7 @@ namespace UnityEngine
             {
                 foreach (var co in mb._coroutines.ToList())
                 {
-                    if (!co._done && Time.frameCount >= co._resumeFrame && Time.time >= co._waitUntil
-                        && (co._waitFor == null || co._waitFor._done))
+                    if (!co._done && Time.frameCount >= co._resumeFrame && Time.time >= co._waitUntil)
                     {
                         Step(co);
                     }
@@ -510,14 +460,11 @@ namespace UnityEngine
             Input.EndFrame();
         }
 
-        internal static void Broadcast(string message, object value = null)
+        internal static void Broadcast(string message)
         {
             foreach (var mb in Behaviours())
             {
-                if (HasMethod(mb, message))
-                {
-                    CallMessage(mb, message, value);
-                }
+                CallMessage(mb, message);
             }
         }
     }

@@ -41,22 +41,19 @@ namespace UnityEngine
         public override int GetHashCode() => _id;
         public override string ToString() => name;
 
-        public static T Instantiate<T>(T original) where T : Object => Engine.Clone(original, null, false, null);
+        public static T Instantiate<T>(T original) where T : Object => Engine.Clone(original, null, null);
 
-        public static T Instantiate<T>(T original, Transform parent) where T : Object =>
-            Engine.Clone(original, parent, false, null);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => Engine.Clone(original, parent, null);
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
-            Engine.Clone(original, parent, true, (position, rotation));
+            Engine.Clone(original, parent, (position, rotation));
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
-            Engine.Clone(original, null, true, (position, rotation));
-
+        /// <summary>The game destroys only whole objects.</summary>
         public static void Destroy(Object obj, float t = 0f)
         {
-            if (obj)
+            if (obj is GameObject go && go)
             {
-                Engine.ScheduleDestroy(obj, t);
+                Engine.ScheduleDestroy(go, t);
             }
         }
 
@@ -102,8 +99,6 @@ namespace UnityEngine
 
         public bool activeInHierarchy =>
             !_destroyed && _activeSelf && (_transform._parent != null ? _transform._parent.gameObject.activeInHierarchy : !_isAsset);
-
-        public bool IsAsset => _transform.root.gameObject._isAsset;
 
         public void SetActive(bool value)
         {
@@ -151,7 +146,7 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(Type type) => _components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c._destroyed);
+        internal Component GetComponent(Type type) => _components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c._destroyed);
 
         public T[] GetComponents<T>() where T : class => _components.Where(c => !c._destroyed).OfType<T>().ToArray();
 
@@ -217,27 +212,9 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Finds an active object by name, or by a path of names separated by '/'.</summary>
-        public static GameObject Find(string name)
-        {
-            string[] parts = name.Trim('/').Split('/');
-            foreach (var go in Engine.SceneObjects())
-            {
-                if (go.transform.parent == null && go.name == parts[0] && go.activeInHierarchy)
-                {
-                    var t = parts.Length == 1 ? go.transform : go.transform.Find(string.Join("/", parts.Skip(1)));
-                    if (t != null && t.gameObject.activeInHierarchy)
-                    {
-                        return t.gameObject;
-                    }
-                }
-            }
-            if (parts.Length == 1)
-            {
-                return Engine.SceneObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
-            }
-            return null;
-        }
+        /// <summary>Finds an active object by name.</summary>
+        public static GameObject Find(string name) =>
+            Engine.ActiveComponents<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == name);
     }
 
     public class Component : Object
@@ -261,7 +238,6 @@ namespace UnityEngine
 
         public bool CompareTag(string t) => _gameObject.CompareTag(t);
         public T GetComponent<T>() where T : class => _gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => _gameObject.GetComponent(type);
         public T GetComponentInChildren<T>(bool includeInactive = false) where T : class => _gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : class => _gameObject.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() where T : class => _gameObject.GetComponentInParent<T>();
@@ -292,10 +268,9 @@ namespace UnityEngine
 
     public class Coroutine
     {
-        internal readonly Stack<IEnumerator> _stack = new Stack<IEnumerator>();
+        internal IEnumerator _routine;
         internal float _waitUntil;
         internal int _resumeFrame;
-        internal Coroutine _waitFor;
         internal bool _done;
     }
 
@@ -313,8 +288,7 @@ namespace UnityEngine
                 Debug.LogWarning("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine();
-            co._stack.Push(routine);
+            var co = new Coroutine { _routine = routine };
             _coroutines.Add(co);
             Engine.Step(co);
             return co;
@@ -399,8 +373,6 @@ namespace UnityEngine
             get => _parent;
             set => SetParent(value, true);
         }
-
-        public Transform root => _parent != null ? _parent.root : this;
 
         public int childCount => _children.Count;
 
