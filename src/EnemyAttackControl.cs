@@ -14,7 +14,6 @@ public abstract class EnemyAttackControl : MonoBehaviour
     protected RoleBase _role;
     private float _hitRate;
     private float _lastAttackTime;
-    private bool _isDeadReset;
 
     /// <summary>
     /// 未命中时偏离玩家的距离
@@ -30,7 +29,7 @@ public abstract class EnemyAttackControl : MonoBehaviour
 
     private void Update()
     {
-        if (_isDeadReset || _role.IsDead || !GameControl.Instance.IsStart || GameControl.Instance.IsPause)
+        if (_role.IsDead || !GameControl.Instance.IsStart || GameControl.Instance.IsPause)
         {
             return;
         }
@@ -71,7 +70,6 @@ public abstract class EnemyAttackControl : MonoBehaviour
     /// </summary>
     public void DeadReset()
     {
-        _isDeadReset = true;
         enabled = false;
     }
 }

@@ -278,7 +278,7 @@ public class EquipmentDataManager : Singleton<EquipmentDataManager>
     /// <summary>
     /// 是否获得了所有盾牌
     /// </summary>
-    public bool IsAllShieldGot => ShieldNotGotIdList.Count <= 0;
+    public bool IsAllShieldGot => ShieldNotGotIdList.TrueForAll(id => GetShieldConfigData(id).Weight <= 0);
 
     
     /// <summary>

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// 敌方火球法师控制：Attack only stores the shot; the cast animation's DelayAttack event fires it.
+/// Fireball mage: Attack only stores the shot; the cast animation's DelayAttack event fires it.
 /// </summary>
 public class FireballControl : EnemyAttackControl
 {

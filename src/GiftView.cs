@@ -75,6 +75,7 @@ public class GiftView : MonoBehaviour
         RefreshTipObj();
 
         DataManager.Instance.ChangeGold(100);
+        EquipmentView.Instance.RefreshGold();
     }
 
     public void OnClickWatchAds()
@@ -90,6 +91,7 @@ public class GiftView : MonoBehaviour
         if (isAward)
         {
             DataManager.Instance.ChangeGold(100);
+            EquipmentView.Instance.RefreshGold();
             RefreshTipObj();
         }
     }
