@@ -83,10 +83,55 @@ namespace Example
         private readonly List<(RoleBase role, float time)> _castEnds = new List<(RoleBase, float)>();
 
         /// <summary>
+        /// The clips whose events scripts handle, by the script on the animator's object: each
+        /// event's time into the clip and its message.
+        /// </summary>
+        private static readonly (Type script, (float time, string message)[] events)[] _clips =
+        {
+            (typeof(BoxRewardOpen), new[] { (0.5f, "OpenAnimEnd") }),
+            (typeof(BoxRewardCell), new[] { (0.25f, "PlayAnimMiddle"), (0.5f, "PlayAnimEnd") }),
+            (typeof(ShieldCellUnlockAnim), new[] { (0.5f, "PlayAnimEnd") }),
+        };
+
+        private readonly List<(Animator animator, float time, string message)> _clipEvents = new List<(Animator, float, string)>();
+
+        private void DeliverAnimationEvents()
+        {
+            DeliverClipEvents();
+            DeliverCastEvents();
+        }
+
+        /// <summary>
+        /// A started animator plays its clip from the beginning; each event arrives at its time while
+        /// the animator stays active and enabled.
+        /// </summary>
+        private void DeliverClipEvents()
+        {
+            foreach (var animator in EngineHost.TakeStartedAnimators())
+            {
+                _clipEvents.RemoveAll(e => e.animator == animator);
+                var clip = _clips.FirstOrDefault(c => animator.GetComponents<MonoBehaviour>().Any(m => m.GetType() == c.script));
+                if (clip.events != null && animator.isActiveAndEnabled)
+                {
+                    _clipEvents.AddRange(clip.events.Select(e => (animator, Time.time + e.time, e.message)));
+                }
+            }
+            foreach (var e in _clipEvents.Where(e => e.time <= Time.time).ToList())
+            {
+                _clipEvents.Remove(e);
+                if (e.animator && e.animator.isActiveAndEnabled)
+                {
+                    Log("animation event " + e.message + " on " + e.animator.name);
+                    e.animator.SendMessage(e.message);
+                }
+            }
+        }
+
+        /// <summary>
         /// A cast animation started by the "attack" trigger reaches its DelayAttack event, and the
         /// player's cast ends a moment later with ShowWeapon, which brings the held weapon back.
         /// </summary>
-        private void DeliverAnimationEvents()
+        private void DeliverCastEvents()
         {
             foreach (var end in _castEnds.Where(e => e.time <= Time.time).ToList())
             {
@@ -161,18 +206,6 @@ namespace Example
         /// <summary>A tap on a collider released over it.</summary>
         public void Tap(Component target) => target.SendMessage("OnMouseUpAsButton");
 
-        /// <summary>The chest's open animation, then each reward's fly-in, up to its end events.</summary>
-        public void PlayBoxReward()
-        {
-            var reward = BoxRewardControl.Instance;
-            reward.ContentObj.SendMessage("OpenAnimEnd");
-            for (int i = 0; i < 100 && !reward.BtnObj.activeSelf; i++)
-            {
-                reward.CellObj.SendMessage("PlayAnimMiddle");
-                reward.CellObj.SendMessage("PlayAnimEnd");
-            }
-        }
-
         /// <summary>The newest thrown spear, or null.</summary>
         public WeaponSpear LastSpear()
         {
@@ -189,6 +222,9 @@ namespace Example
 
         /// <summary>The analytics events the SDK stand-in received.</summary>
         public List<string> Events => LF.Unity.LF.EventTracker.Events;
+
+        /// <summary>The app goes to the background and comes back.</summary>
+        public void PauseAndResume() => EngineHost.PauseAndResume();
 
         public void Quit() => EngineHost.Quit();
     }

@@ -95,9 +95,13 @@ namespace Example
             if (DataManager.Instance.Gold >= 800)
             {
                 ShopView.Instance.OnClickBuyBox();
-                game.PlayBoxReward();
+                game.Run(3);
                 var ids = string.Join(", ", EquipmentDataManager.Instance.WeaponSaveData.DataList.Where(d => d.Count >= 0).Select(d => d.Id + "x" + (d.Count + 1)));
                 Console.WriteLine($"  bought a chest; gold {DataManager.Instance.Gold}; weapons owned: {ids}");
+                Console.WriteLine("  tap to close the chest");
+                game.Press(new Vector2(100, 1000));
+                game.Release();
+                Console.WriteLine($"  chest panel shown {BoxRewardControl.Instance.ContentObj.activeSelf}");
             }
             else
             {
@@ -117,6 +121,10 @@ namespace Example
                 }
             }
 
+            Console.WriteLine("The app goes to the background and comes back");
+            int tracked = game.Events.Count;
+            game.PauseAndResume();
+            Console.WriteLine($"  tracked: {string.Join(", ", game.Events.Skip(tracked))}");
             game.Quit();
             Console.WriteLine($"Quit; events tracked: {string.Join(", ", game.Events)}");
             return EngineHost.Exceptions.Count == 0 ? 0 : 1;

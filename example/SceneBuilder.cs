@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -119,10 +120,16 @@ namespace Example
             {
                 Prefab(path);
             }
-            Child(Prefab("UI/GoldGetEffect"), "Particles").AddComponent<ParticleSystem>();
+            var goldEffect = Prefab("UI/GoldGetEffect");
+            Child(goldEffect, "Particles").AddComponent<ParticleSystem>();
+            goldEffect.AddComponent<AutoActiveFalse>().AutoTime = 1f;
             Filled<AddGoldPrompt>(Prefab("Prompt/AddGold", rect: true));
             Filled<AddGoldPrompt2>(Prefab("Prompt/AddGold2"));
-            Filled<AddScorePrompt>(Prefab("Prompt/AddScore"));
+            var scoreText = Filled<AddScorePrompt>(Prefab("Prompt/AddScore")).ScoreTxt.gameObject;
+            scoreText.AddComponent<MeshRenderer>();
+            var sorting = scoreText.AddComponent<MeshRendererSortingLayer>();
+            sorting.SortingLayer = "UI";
+            sorting.OrderInLayer = 10;
 
             BuildPlayer();
             BuildEnemy("Enemy/Archer", typeof(ArcherRole), typeof(ArcherControl), EnemyType.Archer);
@@ -186,14 +193,17 @@ namespace Example
             spear.AddComponent<Rigidbody2D>().gravityScale = 50;
             var weapon = rotate ? spear.AddComponent<WeaponSpearRotate>() : spear.AddComponent<WeaponSpear>();
             weapon.TrailObj = Child(spear, "Trail");
-            Child(spear, "Collider").AddComponent<BoxCollider2D>();
+            var model = Child(spear, "Model");
+            var collider = Child(spear, "Collider");
+            collider.tag = tag;
+            collider.AddComponent<BoxCollider2D>();
             if (effect == null)
             {
                 return;
             }
             var e = (WeaponEffectBase)spear.AddComponent(effect);
             e.Id = id;
-            e.EffectHasObj = Child(spear, "EffectHas");
+            e.EffectHasObj = Child(model, "EffectHas");
             switch (e)
             {
                 case WeaponEffect2 poison:
@@ -214,21 +224,27 @@ namespace Example
         }
 
         /// <summary>
-        /// Six ragdoll bodies tagged Person: body 0 and the head carry the aim and helmet mounts.
+        /// Six ragdoll bodies tagged Person: body 0 and the head carry the aim and helmet mounts;
+        /// the head and limbs are joined to the body by hinges.
         /// </summary>
         private static Rigidbody2D[] BuildBody(GameObject root, out GameObject body, out GameObject head)
         {
             body = Part(root, "Body", "Person", new Vector3(0, 100));
             head = Part(root, "Head", "Person", new Vector3(0, 330));
-            return new[]
+            var parts = new[]
             {
-                body.GetComponent<Rigidbody2D>(),
-                head.GetComponent<Rigidbody2D>(),
-                Part(root, "ArmLeft", "Person", new Vector3(-60, 180)).GetComponent<Rigidbody2D>(),
-                Part(root, "ArmRight", "Person", new Vector3(60, 180)).GetComponent<Rigidbody2D>(),
-                Part(root, "LegLeft", "Person", new Vector3(-30, 0)).GetComponent<Rigidbody2D>(),
-                Part(root, "LegRight", "Person", new Vector3(30, 0)).GetComponent<Rigidbody2D>(),
+                body,
+                head,
+                Part(root, "ArmLeft", "Person", new Vector3(-60, 180)),
+                Part(root, "ArmRight", "Person", new Vector3(60, 180)),
+                Part(root, "LegLeft", "Person", new Vector3(-30, 0)),
+                Part(root, "LegRight", "Person", new Vector3(30, 0)),
             };
+            foreach (var limb in parts.Skip(1))
+            {
+                limb.AddComponent<HingeJoint2D>();
+            }
+            return parts.Select(p => p.GetComponent<Rigidbody2D>()).ToArray();
         }
 
         private static void BuildCommon(RoleBase role, GameObject body, GameObject head)
@@ -334,7 +350,9 @@ namespace Example
             var players = Child(world, "Players");
             var enemies = Child(world, "Enemies");
             var bg1 = Child(world, "Bg1");
+            bg1.SetActive(false);
             var bg2 = Child(world, "Bg2");
+            BuildScenery(world);
 
             var canvas = new GameObject("UICanvas", typeof(RectTransform));
             canvas.SetActive(false);
@@ -375,6 +393,71 @@ namespace Example
             return new[] { world, managerObj, canvas };
         }
 
+        /// <summary>Blank art for one look of a skinned element.</summary>
+        private static Sprite Art(string name) => new Sprite { name = name };
+
+        /// <summary>
+        /// The world behind the roles: skinned ground pinned to the bottom edge, mountains pinned to
+        /// the sides, and drifting clouds.
+        /// </summary>
+        private static void BuildScenery(GameObject world)
+        {
+            var ground = Child(world, "Ground");
+            ground.transform.localPosition = new Vector3(0, -440);
+            ground.AddComponent<SpriteRenderer>();
+            var groundSkin = ground.AddComponent<SkinSprite>();
+            groundSkin.Sprite1 = Art("Ground1");
+            groundSkin.Sprite2 = Art("Ground2");
+            ground.AddComponent<AdjustBgDown>();
+            var left = Child(world, "MountainLeft");
+            left.transform.localPosition = new Vector3(-700, -200);
+            left.AddComponent<SpriteRenderer>();
+            left.AddComponent<AdjustLeftMountain>();
+            var right = Child(world, "MountainRight");
+            right.transform.localPosition = new Vector3(700, -200);
+            right.AddComponent<SpriteRenderer>();
+            right.AddComponent<AdjustRightMountain>();
+            for (int i = 0; i < 2; i++)
+            {
+                var cloud = Child(world, "Cloud" + i);
+                cloud.transform.localPosition = new Vector3(-600 + i * 1000, 400);
+                cloud.AddComponent<SpriteRenderer>();
+                cloud.AddComponent<CloudMove>().SpeedX = 20 + i * 10;
+            }
+        }
+
+        /// <summary>The start screen's skinned title, skin button and labels, with both looks.</summary>
+        private static void SkinStartView(StartView view)
+        {
+            view.TitleTrans.gameObject.AddComponent<Image>();
+            var title = view.TitleTrans.gameObject.AddComponent<SkinImage>();
+            title.Sprite1 = Art("Title1");
+            title.Sprite2 = Art("Title2");
+            var skinBtn = view.SkinBtnTrans.gameObject;
+            skinBtn.AddComponent<Image>();
+            skinBtn.AddComponent<Button>();
+            var skinButton = skinBtn.AddComponent<SkinButton>();
+            skinButton.Sprite1 = Art("SkinBtn1");
+            skinButton.SpriteNo1 = Art("SkinBtnNo1");
+            skinButton.Sprite2 = Art("SkinBtn2");
+            skinButton.SpriteNo2 = Art("SkinBtnNo2");
+            var gold = view.GoldTxt.gameObject.AddComponent<SkinText>();
+            gold.FontAsset1 = new TMPro.TMP_FontAsset { name = "Font1" };
+            gold.FontMaterial1 = new Material { name = "Font1" };
+            gold.FontColor1 = new Color(0.2f, 0.2f, 0.2f);
+            gold.FontAsset2 = new TMPro.TMP_FontAsset { name = "Font2" };
+            gold.FontMaterial2 = new Material { name = "Font2" };
+            gold.FontColor2 = Color.white;
+            var level = view.CurLevelTxt.gameObject.AddComponent<SkinTextColorPos>();
+            level.Pos1 = new Vector2(-200, 0);
+            level.FontColor1 = new Color(0.2f, 0.2f, 0.2f);
+            level.Pos2 = new Vector2(-210, 4);
+            level.FontColor2 = Color.white;
+            view.MaxScoreTxt.gameObject.AddComponent<TextMeshProUGUIPropertyChange>();
+            view.CurScoreTxt.gameObject.AddComponent<TextMeshProUGUIPropertyChange>();
+            view.TopMiddleTrans.gameObject.AddComponent<AdjustIPhoneX>();
+        }
+
         private static void BuildStartView(GameObject canvas)
         {
             var view = Child(canvas, "StartView", true).AddComponent<StartView>();
@@ -385,6 +468,7 @@ namespace Example
             view.TitleTrans = Child(view, "Title", true).transform;
             view.TitleTrans.localPosition = new Vector3(0, 300);
             Fill(view);
+            SkinStartView(view);
         }
 
         private static void BuildEquipmentView(GameObject canvas)
@@ -405,20 +489,25 @@ namespace Example
             view.WeaponView.ContentTrans = (RectTransform)Child(weapon, "Content", true).transform;
             view.WeaponView.CellObj = Child(view.WeaponView.ContentTrans, "Cell", true);
             Filled<WeaponCell>(view.WeaponView.CellObj);
+            view.WeaponView.CellObj.AddComponent<ScrollRectButton>();
 
             var helmet = Child(view.ContentTrans, "HelmetView", true);
+            helmet.AddComponent<ScrollRect>();
             view.HelmetView = helmet.AddComponent<HelmetView>();
             view.HelmetView.ContentTrans = (RectTransform)Child(helmet, "Content", true).transform;
             view.HelmetView.CellObj = Child(view.HelmetView.ContentTrans, "Cell", true);
             Filled<HelmetCell>(view.HelmetView.CellObj);
+            view.HelmetView.CellObj.AddComponent<ScrollRectButton>();
 
             var shield = Child(view.ContentTrans, "ShieldView", true);
             view.ShieldView = shield.AddComponent<ShieldView>();
+            view.ShieldView.ScrollRect = shield.AddComponent<ScrollRect>();
             view.ShieldView.ContentTrans = (RectTransform)Child(shield, "Content", true).transform;
             view.ShieldView.CellObj = Child(view.ShieldView.ContentTrans, "Cell", true);
             var shieldCell = Filled<ShieldCell>(view.ShieldView.CellObj);
             shieldCell.UnlockAnim.enabled = false;
             shieldCell.UnlockAnim.gameObject.AddComponent<ShieldCellUnlockAnim>().ShieldCell = shieldCell;
+            view.ShieldView.CellObj.AddComponent<ScrollRectButton>();
             Fill(view.ShieldView);
 
             view.GiftView = Filled<GiftView>(Child(view.ContentTrans, "GiftView", true));
@@ -431,8 +520,10 @@ namespace Example
             reward.CameraMain = camera;
             reward.Collider2D = reward.gameObject.AddComponent<BoxCollider2D>();
             reward.ContentObj = Child(reward, "Content", true);
+            reward.ContentObj.AddComponent<Animator>();
             reward.ContentObj.AddComponent<BoxRewardOpen>().BoxRewardContrl = reward;
             reward.CellObj = Child(reward.ContentObj, "Cell", true);
+            reward.CellObj.AddComponent<Animator>();
             reward.CellObj.AddComponent<BoxRewardCell>().BoxRewardContrl = reward;
             reward.CellIcon = Filled<BoxRewardIcon>(Child(reward.CellObj, "Icon"));
             // The bottom-row icon has no light.

@@ -1,7 +1,8 @@
 // Stand-in for the LF ads, store and tracking SDK (LF.Native, and the LF.Unity classes that
-// src/LF does not hold): an ad service, so no real ads. A rewarded video is loaded once its
-// callback is registered after LF.Init; Show calls shown, completed, then closed, and the next
-// video loads; without a video Show fails. An interstitial Show calls shown then closed. NoFill is
+// src/LF does not hold): an ad service, so no real ads. A rewarded video loads on a frame once a
+// callback is registered and the game has asked for a strategy id, and reports the ids asked for;
+// Show calls shown, completed, then closed, and the next video loads on a later frame; without a
+// video Show fails. An interstitial Show calls shown then closed. NoFill is
 // a switch only tests use. EventTracker records and logs events; Feedback logs.
 using System;
 using System.Collections.Generic;
@@ -47,29 +48,37 @@ namespace LF.Unity
 {
     public class RewardVideoAd : MonoBehaviour
     {
-        /// <summary>Test switch: no video ever loads.</summary>
+        /// <summary>Test switch: no video loads while it is set.</summary>
         public static bool NoFill;
 
         private Action<string> _didReceive;
         private bool _loaded;
+        private readonly List<string> _strategyIds = new List<string>();
 
         public void registerDidReceive(Action<string> didReceive)
         {
             _didReceive = didReceive;
-            Load();
         }
 
-        private void Load()
+        /// <summary>A video loads on a frame after the last one was used, once there is fill.</summary>
+        private void Update()
         {
-            if (NoFill)
+            if (_loaded || NoFill || _didReceive == null || _strategyIds.Count == 0)
             {
                 return;
             }
             _loaded = true;
-            _didReceive?.Invoke("135");
+            _didReceive(string.Join(",", _strategyIds));
         }
 
-        public bool isAvailable(string strategyId) => _loaded && !NoFill;
+        public bool isAvailable(string strategyId)
+        {
+            if (!_strategyIds.Contains(strategyId))
+            {
+                _strategyIds.Add(strategyId);
+            }
+            return _loaded;
+        }
 
         public void Show(string strategyId, Action<string> didComplete, Action<string> didShow, Action<string> didFail, Action<string> didClose)
         {
@@ -82,7 +91,6 @@ namespace LF.Unity
             didShow?.Invoke(strategyId);
             didComplete?.Invoke(strategyId);
             didClose?.Invoke(strategyId);
-            Load();
         }
     }
 

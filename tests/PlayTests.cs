@@ -217,15 +217,14 @@ namespace Tests
             var reward = BoxRewardControl.Instance;
             Assert.True(reward.ContentObj.activeSelf);
             Assert.Equal(0, EquipmentDataManager.Instance.WeaponSaveData.DataList[1].Count);
-            game.PlayBoxReward();
+            Assert.False(reward.BtnObj.activeSelf);
+            game.Run(2);
             Assert.True(reward.DoubleBtnObj.activeSelf);
-            game.Run(0.6f);
             game.Press(game.WorldToScreen(reward.DoubleBtnObj.transform.position));
             game.Release();
             Assert.Equal(1, EquipmentDataManager.Instance.WeaponSaveData.DataList[1].Count);
-            game.PlayBoxReward();
+            game.Run(2);
             Assert.False(reward.DoubleBtnObj.activeSelf);
-            game.Run(0.6f);
             game.Press(new Vector2(100, 1000));
             game.Release();
 

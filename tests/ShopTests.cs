@@ -18,8 +18,11 @@ namespace Tests
             shop.OnClickBuyBox();
             Assert.Equal(200, DataManager.Instance.Gold);
             Assert.Equal(1 + 3, owned.Sum(d => d.Count + 1));
-            game.PlayBoxReward();
+            game.Run(3);
             Assert.Equal(3, BoxRewardControl.Instance.CellDownObj.transform.parent.Cast<Transform>().Count(t => t.name.StartsWith("DownCell") && t.gameObject.activeSelf));
+            game.Press(new Vector2(100, 1000));
+            game.Release();
+            Assert.False(BoxRewardControl.Instance.ContentObj.activeSelf);
             shop.OnClickBuyBox();
             Assert.Equal(200, DataManager.Instance.Gold);
             Assert.True(shop.BuyBoxCoverObj.activeSelf);
@@ -49,6 +52,7 @@ namespace Tests
             Assert.Equal(1, DailyGiftManager.Instance.TakeStatusToday);
             Assert.True(view.NextBtnObj.activeSelf);
 
+            game.RunFrames(1);
             view.OnClickNext();
             Assert.Equal(1, EquipmentDataManager.Instance.WeaponSaveData.DataList[2].Count + 1);
             Assert.Equal(2, PlayerPrefs.GetInt("DailyGiftTakeStatusToday"));

@@ -16,6 +16,7 @@ namespace UnityEngine
         private static readonly List<(GameObject obj, float time)> _pendingDestroy = new List<(GameObject, float)>();
         private static readonly Dictionary<(Type, string), MethodInfo> _methods = new Dictionary<(Type, string), MethodInfo>();
         private static int _building;
+        internal static readonly List<Animator> _startedAnimators = new List<Animator>();
 
         internal static void Register(GameObject go) => _objects.Add(go);
 
@@ -23,6 +24,7 @@ namespace UnityEngine
         {
             _objects.Clear();
             _pendingDestroy.Clear();
+            _startedAnimators.Clear();
             _building = 0;
         }
 
@@ -96,6 +98,10 @@ namespace UnityEngine
                 {
                     return;
                 }
+                if (c is Animator animator && animator._enabled)
+                {
+                    _startedAnimators.Add(animator);
+                }
                 if (c is MonoBehaviour mb && !mb._destroyed)
                 {
                     if (!mb._awoken)
@@ -155,6 +161,10 @@ namespace UnityEngine
 
         internal static void EnabledChanged(Behaviour b)
         {
+            if (b is Animator animator && animator._enabled && animator._gameObject.activeInHierarchy)
+            {
+                _startedAnimators.Add(animator);
+            }
             if (b is MonoBehaviour mb && mb._awoken && mb._gameObject.activeInHierarchy)
             {
                 CallMessage(mb, mb._enabled ? "OnEnable" : "OnDisable");
@@ -460,11 +470,11 @@ namespace UnityEngine
             Input.EndFrame();
         }
 
-        internal static void Broadcast(string message)
+        internal static void Broadcast(string message, object value = null)
         {
             foreach (var mb in Behaviours())
             {
-                CallMessage(mb, message);
+                CallMessage(mb, message, value);
             }
         }
     }

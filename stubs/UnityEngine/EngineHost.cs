@@ -1,6 +1,6 @@
 // Host-facing members of the Unity engine stand-in: the engine's own work that a player or the
 // editor does (run frames, deliver pointer input, register prefab assets, enter play mode afresh,
-// quit). Only the host in example/ and the tests call these.
+// report started animators, pause and quit). Only the host in example/ and the tests call these.
 using System;
 using System.Collections.Generic;
 
@@ -67,6 +67,24 @@ namespace UnityEngine
 
         /// <summary>True once for each SetTrigger since the last take: the clip that would play.</summary>
         public static bool TakeTrigger(Animator animator, string name) => animator && animator._triggers.Remove(name);
+
+        /// <summary>
+        /// The animators enabled, or whose object became active, since the last take, each once:
+        /// their default clip plays from the start.
+        /// </summary>
+        public static List<Animator> TakeStartedAnimators()
+        {
+            var started = new List<Animator>(Engine._startedAnimators);
+            Engine._startedAnimators.Clear();
+            return started;
+        }
+
+        /// <summary>The app goes to the background and comes back.</summary>
+        public static void PauseAndResume()
+        {
+            Engine.Broadcast("OnApplicationPause", true);
+            Engine.Broadcast("OnApplicationPause", false);
+        }
 
         public static void Quit() => Engine.Broadcast("OnApplicationQuit");
     }
