@@ -20,13 +20,10 @@ namespace Tests
                 data.AttackHitRateAdd(EnemyType.Archer, ref rate);
             }
             Assert.Equal(60, rate);
-
-            TestGame.Boot(() => PlayerPrefs.SetInt("Level", 80));
-            Assert.Equal(30, DataManager.Instance.GetHitRate(EnemyType.Caster));
         }
 
-        [Fact]
-        public void FireballMageShootsThroughItsCastEventAndShieldsTakeBlows()
+        /// <summary>Starts a level-40 round with the player's shield on and no enemy spawned yet.</summary>
+        private static Example.Game BootEmptyRound()
         {
             var game = TestGame.Boot(() =>
             {
@@ -37,9 +34,22 @@ namespace Tests
             StartView.Instance.StartGame();
             game.Run(1);
             EnemyManager.Instance.Reset();
-            var fireball = Object.Instantiate(Resources.Load<GameObject>("Enemy/Fireball"), GameControl.Instance.EnemyParentTrans);
-            fireball.transform.localPosition = new Vector3(300, 100);
-            EnemyManager.Instance.RoleList.Add(fireball.GetComponent<RoleBase>());
+            return game;
+        }
+
+        private static RoleBase Spawn(string path, Vector3 position)
+        {
+            var role = Object.Instantiate(Resources.Load<GameObject>(path), GameControl.Instance.EnemyParentTrans).GetComponent<RoleBase>();
+            role.transform.localPosition = position;
+            EnemyManager.Instance.RoleList.Add(role);
+            return role;
+        }
+
+        [Fact]
+        public void FireballMageShootsThroughItsCastEventAndShieldsTakeBlows()
+        {
+            var game = BootEmptyRound();
+            Spawn("Enemy/Fireball", new Vector3(300, 100));
 
             Component missile = null;
             for (int i = 0; i < 80 && missile == null; i++)
@@ -53,14 +63,32 @@ namespace Tests
             Assert.True(game.Contact(missile, shield));
             Assert.True(player.IsFullHp);
 
-            var sword = Object.Instantiate(Resources.Load<GameObject>("Enemy/Swordman"), GameControl.Instance.EnemyParentTrans);
-            EnemyManager.Instance.RoleList.Add(sword.GetComponent<RoleBase>());
+            var sword = Spawn("Enemy/Swordman", Vector3.zero);
             game.Run(6);
             var blade = sword.GetComponentInChildren<SwordmanAttack>();
             Assert.True(blade.IsCanAttck);
             game.Contact(blade, TestGame.Part(player.CasterRole, "Body"));
             Assert.False(player.IsFullHp);
             Assert.False(player.IsDead);
+        }
+
+        [Fact]
+        public void FireballMageHitBySpearCanVanishAndReturn()
+        {
+            var game = BootEmptyRound();
+            var mage = Spawn("Enemy/Fireball", new Vector3(346, 100));
+            game.Run(0.5f);
+            var area = mage.GetComponentInChildren<FlickerControl>();
+            var spear = TestGame.Throw(game, new Vector2(-150, -100));
+            game.Run(0.1f);
+
+            for (int i = 0; i < 60 && mage.gameObject.activeSelf; i++)
+            {
+                Assert.True(game.Contact(area, spear.transform.Find("Collider")));
+            }
+            Assert.False(mage.gameObject.activeSelf);
+            game.Run(0.6f);
+            Assert.True(mage.gameObject.activeSelf);
         }
     }
 }

@@ -100,10 +100,14 @@ namespace Tests
 
             DataManager.Instance.ChangeGold(1);
             view.OnClickBuy();
-            game.Run(1);
             Assert.Equal(0, DataManager.Instance.Gold);
             var got = data.ShieldSaveData.DataList.Single(d => d.Count == 0).Id;
             Assert.InRange(got, 1, 8);
+            var gotCell = Cell<ShieldCell>(view.ContentTrans, c => c.NameTxt.text, data.GetShieldConfigData(got).Name);
+            Assert.True(gotCell.BtnBuyObj.activeSelf);
+            game.Run(1.2f);
+            Assert.True(gotCell.EquipBtnObj.activeSelf);
+            Assert.False(gotCell.BtnBuyObj.activeSelf);
 
             DataManager.Instance.ChangeGold(3000);
             var content = view.ContentTrans;
@@ -120,6 +124,19 @@ namespace Tests
         }
 
         [Fact]
+        public void ShieldBannerIsGoneOnceEveryShieldARandomBuyCanRollIsOwned()
+        {
+            var owned = new ShieldSaveData
+            {
+                DataList = Enumerable.Range(1, 9).Select(id => new ShieldData { Id = id, Count = id == 9 ? -1 : 0 }).ToList()
+            };
+            OpenEquipment(() => PlayerPrefs.SetString("ShieldData", JsonUtility.ToJson(owned)));
+            EquipmentView.Instance.OnToggleClick(2);
+
+            Assert.False(EquipmentView.Instance.ShieldView.BuyBgImg.gameObject.activeSelf);
+        }
+
+        [Fact]
         public void Job12_GiftTabGivesFreeGoldEverySixHoursAndGoldByAd()
         {
             var game = OpenEquipment();
@@ -130,6 +147,7 @@ namespace Tests
             Assert.Equal("GET", gift.GiftBtnTxt.text);
 
             gift.OnClickGift();
+            Assert.Equal("100", EquipmentView.Instance.GoldTxt.text);
             game.RunFrames(1);
             Assert.Equal(100, DataManager.Instance.Gold);
             Assert.False(gift.GiftBtn.enabled);
@@ -137,7 +155,7 @@ namespace Tests
             Assert.Matches(@"^0[56]:\d\d:\d\d$", gift.GiftBtnTxt.text);
 
             gift.OnClickWatchAds();
-            Assert.Equal(200, DataManager.Instance.Gold);
+            Assert.Equal("200", EquipmentView.Instance.GoldTxt.text);
         }
     }
 }

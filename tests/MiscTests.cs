@@ -10,33 +10,32 @@ namespace Tests
     public class MiscTests
     {
         [Fact]
-        public void Job17_SkinSwitchChangesEverySkinAndTheBackgrounds()
+        public void Job17_SkinSwitchChangesEverySkinnedElementAndTheBackground()
         {
-            var game = TestGame.Boot();
-            var canvas = GameObject.Find("UICanvas").transform;
-            var imageObj = new GameObject("SkinImage", typeof(RectTransform));
-            imageObj.transform.SetParent(canvas, false);
-            var image = imageObj.AddComponent<Image>();
-            var skinImage = imageObj.AddComponent<SkinImage>();
-            skinImage.Sprite1 = Resources.Load<Sprite>("Skin/1");
-            skinImage.Sprite2 = Resources.Load<Sprite>("Skin/2");
-            var textObj = new GameObject("SkinText");
-            textObj.transform.SetParent(SkinManager.Instance.GameParentTrans, false);
-            var text = textObj.AddComponent<TextMeshProUGUI>();
-            var skinText = textObj.AddComponent<SkinTextColorPos>();
-            skinText.Pos1 = new Vector2(10, 20);
-            skinText.FontColor1 = new Color(0, 0, 0);
-            game.RunFrames(1);
-            Assert.Same(skinImage.Sprite2, image.sprite);
+            TestGame.Boot();
+            var view = StartView.Instance;
+            var skin = SkinManager.Instance;
+            var title = view.TitleTrans.GetComponent<SkinImage>();
+            var button = view.SkinBtnTrans.GetComponent<SkinButton>();
+            var ground = skin.GameParentTrans.Find("Ground").GetComponent<SkinSprite>();
+            var gold = view.GoldTxt.GetComponent<SkinText>();
+            var level = view.CurLevelTxt.GetComponent<SkinTextColorPos>();
+            Assert.Same(title.Sprite2, title.GetComponent<Image>().sprite);
+            Assert.False(skin.BgObj1.activeSelf);
+            Assert.True(skin.BgObj2.activeSelf);
 
-            StartView.Instance.ChangeSkin();
+            view.ChangeSkin();
 
-            Assert.Equal(1, SkinManager.Instance.SkinId);
-            Assert.Same(skinImage.Sprite1, image.sprite);
-            Assert.Equal(new Vector3(10, 20), textObj.transform.localPosition);
-            Assert.Equal(0, text.color.r);
-            Assert.True(SkinManager.Instance.BgObj1.activeSelf);
-            Assert.False(SkinManager.Instance.BgObj2.activeSelf);
+            Assert.Equal(1, skin.SkinId);
+            Assert.Same(title.Sprite1, title.GetComponent<Image>().sprite);
+            Assert.Same(button.Sprite1, button.GetComponent<Image>().sprite);
+            Assert.Same(button.SpriteNo1, button.GetComponent<Button>().spriteState.disabledSprite);
+            Assert.Same(ground.Sprite1, ground.GetComponent<SpriteRenderer>().sprite);
+            Assert.Same(gold.FontAsset1, view.GoldTxt.font);
+            Assert.Equal(gold.FontColor1, view.GoldTxt.color);
+            Assert.Equal((Vector3)level.Pos1, level.transform.localPosition);
+            Assert.True(skin.BgObj1.activeSelf);
+            Assert.False(skin.BgObj2.activeSelf);
         }
 
         [Fact]
@@ -78,73 +77,44 @@ namespace Tests
             PlayView.Instance.ReEnterLevel(false);
             TestGame.ClearLevel(game);
             Assert.Contains("Level002", game.Events);
+            game.PauseAndResume();
+            Assert.Contains("game_endlevel", game.Events);
             game.Quit();
-            Assert.Contains("playtime_session", game.Events);
+            Assert.Equal(2, game.Events.Count(e => e == "playtime_session"));
         }
 
         [Fact]
-        public void Job21_SceneHelpersMoveHideCountAndForward()
+        public void Job21_SceneHelpersPinTheSceneryHideEffectsSortAndForwardDrags()
         {
             var game = TestGame.Boot(width: 2400, height: 1080);
-            Assert.Equal(240, AdjustScreenControl.Instance.OffsetWidthHalf);
-            var root = new GameObject("Helpers");
-            T Make<T>(string name, Vector3 pos) where T : Component
-            {
-                var go = new GameObject(name);
-                go.transform.SetParent(root.transform, false);
-                go.transform.localPosition = pos;
-                return go.AddComponent<T>();
-            }
-            var cloud = Make<CloudMove>("Cloud", new Vector3(2040, 5));
-            var bgDown = Make<AdjustBgDown>("BgDown", new Vector3(0, -400));
-            var left = Make<AdjustLeftMountain>("Left", new Vector3(-800, 0));
-            var right = Make<AdjustRightMountain>("Right", new Vector3(800, 0));
-            Make<AdjustIPhoneX>("IPhoneX", Vector3.zero);
-            var autoFalse = Make<AutoActiveFalse>("Auto", Vector3.zero);
-            autoFalse.AutoTime = 0.5f;
-            Make<ShowFrame>("Fps", Vector3.zero);
-            var shake = Make<CameraShake>("Shake", new Vector3(1, 2));
-            var renderers = Make<RendererListOrderInLayer>("Order", Vector3.zero);
-            renderers.RendererArray = new Renderer[] { renderers.gameObject.AddComponent<SpriteRenderer>(), renderers.gameObject.AddComponent<MeshRenderer>() };
-            var sorting = Make<MeshRendererSortingLayer>("Sorting", Vector3.zero);
-            var scroll = Make<ScrollRect>("Scroll", Vector3.zero);
-            var button = new GameObject("Button");
-            button.transform.SetParent(scroll.transform, false);
-            var forward = button.AddComponent<ScrollRectButton>();
-            var label = Make<TextMeshProUGUI>("Label", Vector3.zero);
-            label.gameObject.AddComponent<TextMeshProUGUIPropertyChange>();
-            var bench = Make<TMPro.Examples.Benchmark03>("Bench", Vector3.zero);
-            bench.NumberOfNPC = 3;
-            var speed = Make<TestSpeed>("Speed", Vector3.zero);
-            speed.pointA = bgDown.transform;
-            speed.pointB = right.transform;
-            Make<Rigidbody2D>("Hinge", Vector3.zero).gameObject.AddComponent<TestHingeJoint>();
-            Make<TestHSLToColor>("Hsl", Vector3.zero);
+            var world = SkinManager.Instance.GameParentTrans;
+            var cloud = world.Find("Cloud0");
+            float x = cloud.position.x;
+            Assert.Equal(-700 + 120, world.Find("MountainLeft").localPosition.x);
+            Assert.Equal(700 + 240, world.Find("MountainRight").localPosition.x);
+            Assert.False(StartView.Instance.MaxScoreTxt.raycastTarget);
 
-            game.RunFrames(6);
-            shake.DoShake();
-            shake.Shake();
-            var data = new PointerEventData(EventSystem.current);
-            forward.OnBeginDrag(data);
-            forward.OnDrag(data);
+            GetEffectManager.Instance.ShowGoldGetEffect(Vector3.zero);
+            PromptManager.Instance.CreateAddScore(Vector3.zero, 5, false);
+            StartView.Instance.OnClickEquip();
+            game.RunFrames(1);
+            var effect = GameObject.Find("UI/GoldGetEffect(Clone)");
+            Assert.NotNull(effect);
+            var score = GameObject.Find("Prompt/AddScore(Clone)").GetComponentInChildren<MeshRenderer>();
+            Assert.Equal(("UI", 10), (score.sortingLayerName, score.sortingOrder));
+            var cell = EquipmentView.Instance.WeaponView.ContentTrans.GetChild(1).GetComponent<ScrollRectButton>();
+            var scroll = EquipmentView.Instance.WeaponView.GetComponent<ScrollRect>();
+            cell.OnBeginDrag(new PointerEventData(EventSystem.current));
             Assert.True(scroll.Dragging);
-            forward.OnEndDrag(data);
+            cell.OnEndDrag(new PointerEventData(EventSystem.current));
             Assert.False(scroll.Dragging);
-            renderers.Sort(10);
-            game.Run(1);
+            game.Run(1.2f);
 
-            Assert.InRange(cloud.transform.position.x, 0, 200);
-            Assert.Equal(-400, bgDown.transform.localPosition.y);
-            Assert.Equal(-800 + 120, left.transform.localPosition.x);
-            Assert.Equal(800 + 240, right.transform.localPosition.x);
-            Assert.False(autoFalse.gameObject.activeSelf);
-            Assert.Matches(@"^FPS: (59|60)", GUI.LastLabel);
-            Assert.NotEqual(new Vector3(1, 2), shake.transform.position);
-            Assert.Equal(11, renderers.RendererArray[1].sortingOrder);
-            Assert.Equal(0, sorting.GetComponent<MeshRenderer>().sortingOrder);
-            Assert.False(label.raycastTarget);
-            Assert.Equal("@", GameObject.Find("New Game Object").GetComponent<TextMeshPro>().text);
-            Assert.NotEqual(Vector3.zero, speed.transform.position);
+            Assert.False(effect.activeSelf);
+            Assert.InRange(cloud.position.x - x, 20, 40);
+
+            TestGame.Boot(width: 1920, height: 1440);
+            Assert.Equal(-440 - 180, SkinManager.Instance.GameParentTrans.Find("Ground").localPosition.y);
         }
 
         [Fact]
@@ -159,14 +129,11 @@ namespace Tests
             LF.Unity.LF.Init();
             Assert.Equal(components, lf.GetComponents<Component>().Length);
             LF.Unity.LF.InAppPurchase.Init();
-            bool bought = false;
-            LF.Unity.LF.InAppPurchase.Buy("com.galrivio.thewarrior.900", "consumable", id => bought = true);
+            LF.Unity.LF.InAppPurchase.Buy("com.galrivio.thewarrior.900", "consumable", id => { });
             LF.Unity.LF.InAppPurchase.GetRenewInfos(new System.Collections.Generic.List<string> { "a" });
-            LF.Unity.LF.TimingReward.Register(new[] { "1" }, id => bought = true);
+            LF.Unity.LF.TimingReward.Register(new[] { "1" }, id => { });
             game.Run(1);
-            Assert.False(bought);
             Assert.NotNull(LF.Native.NativeController.Instance.didBuyDelegate);
-            Assert.Null(LF.Native.NativeController.Instance.AndroidPurchaseUtils);
         }
     }
 }

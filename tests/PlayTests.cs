@@ -107,6 +107,14 @@ namespace Tests
             Assert.Equal(1, PlayerPrefs.GetInt("WeaponFirstUse9"));
             Assert.True(enemy.IsDead);
             Assert.False(spear.GetComponent<WeaponEffect9>().EffectHasObj.activeSelf);
+            Assert.False(TestGame.Part(enemy, "ArmLeft").GetComponent<HingeJoint2D>().enabled);
+            Assert.True(TestGame.Part(enemy, "Head").GetComponent<HingeJoint2D>().enabled);
+
+            DataManager.Instance.ChangeWeapon(1);
+            game.Run(0.5f);
+            var plain = TestGame.Throw(game, new Vector2(-150, -100));
+            game.Run(0.1f);
+            Assert.False(plain.GetComponent<WeaponEffectBase>().EffectHasObj.activeSelf);
         }
 
         [Fact]

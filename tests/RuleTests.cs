@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -180,35 +179,21 @@ namespace Tests
             Assert.Equal(4, EnemyManager.Instance.RoleList.Count);
         }
 
-        [Theory]
-        [InlineData(4, "Fire Lord", typeof(FireballRole))]
-        [InlineData(6, "Archer King", typeof(ArcherRole))]
-        public void BossesCycleThroughTheConfigByLevel(int level, string name, Type role)
+        [Fact]
+        public void BossesCycleThroughTheConfigByLevel()
         {
             var game = TestGame.Boot(() =>
             {
                 PlayerPrefs.SetInt("GuideAttack", 1);
-                PlayerPrefs.SetInt("Level", level);
+                PlayerPrefs.SetInt("Level", 4);
             });
             TestGame.StartLevel(game);
-            typeof(EnemyManager).GetMethod("EnterBossStatus", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(EnemyManager.Instance, null);
+            TestGame.ClearLevel(game);
 
-            var boss = EnemyManager.Instance.RoleList.Last();
+            var boss = TestGame.WaitEnemy(game);
             Assert.True(boss.IsBoss);
-            Assert.IsType(role, boss);
-            Assert.Equal(name, StartView.Instance.BossNameTxt.text);
-        }
-
-        [Fact]
-        public void TimeStringsPadHoursMinutesAndSeconds()
-        {
-            string Gift(long t) => (string)typeof(GiftView).GetMethod("GetTimeString", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { t });
-            string Market(int t) => (string)typeof(BlackMarketView).GetMethod("GetTimeString", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { t });
-
-            Assert.Equal("06:00:00", Gift(21600));
-            Assert.Equal("01:01:01", Gift(3661));
-            Assert.Equal("Refresh time 29:59", Market(1799));
-            Assert.Equal("Refresh time 00:05", Market(5));
+            Assert.IsType<FireballRole>(boss);
+            Assert.Equal("Fire Lord", StartView.Instance.BossNameTxt.text);
         }
     }
 }

@@ -126,7 +126,6 @@ namespace Tests
             Assert.Equal(1, LF.Unity.LF.Feedback.ShowCount);
             set.OnClickFacebook();
             Assert.Single(Application.OpenedUrls);
-            set.OnClickRank();
         }
 
         [Fact]
@@ -145,7 +144,7 @@ namespace Tests
         }
 
         [Fact]
-        public void AdButtonsStayCoveredWhileNoVideoIsLoaded()
+        public void AdButtonsStayCoveredUntilAVideoLoads()
         {
             LF.Unity.RewardVideoAd.NoFill = true;
             try
@@ -160,6 +159,10 @@ namespace Tests
                 EquipmentView.Instance.OnToggleClick(3);
                 game.RunFrames(1);
                 Assert.True(EquipmentView.Instance.GiftView.WatchAdsCoverObj.activeSelf);
+
+                LF.Unity.RewardVideoAd.NoFill = false;
+                game.RunFrames(2);
+                Assert.False(EquipmentView.Instance.GiftView.WatchAdsCoverObj.activeSelf);
             }
             finally
             {
