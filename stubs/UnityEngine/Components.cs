@@ -12,21 +12,20 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Keeps a velocity; AddForce changes it by F/mass over one fixed step; a dynamic simulated
+    /// Keeps a velocity; AddForce changes it by F (unit mass) over one fixed step; a dynamic simulated
     /// body falls with gravity and moves each frame.
     /// </summary>
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
-        public float angularVelocity;
+        private float _angularVelocity;
         public float gravityScale = 1f;
-        public float mass = 1f;
         public bool simulated = true;
         public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
 
-        public void AddForce(Vector2 force) => velocity += force / mass * Time.fixedDeltaTime;
+        public void AddForce(Vector2 force) => velocity += force * Time.fixedDeltaTime;
 
-        public void AddTorque(float torque) => angularVelocity += torque / mass * Time.fixedDeltaTime;
+        public void AddTorque(float torque) => _angularVelocity += torque * Time.fixedDeltaTime;
 
         internal void Simulate(float dt)
         {
@@ -36,9 +35,9 @@ namespace UnityEngine
             }
             velocity += Physics2D.gravity * gravityScale * dt;
             transform.position += (Vector3)(velocity * dt);
-            if (angularVelocity != 0)
+            if (_angularVelocity != 0)
             {
-                transform.rotation = Quaternion.Euler(0, 0, angularVelocity * dt) * transform.rotation;
+                transform.rotation = Quaternion.Euler(0, 0, _angularVelocity * dt) * transform.rotation;
             }
         }
     }
@@ -194,8 +193,9 @@ namespace UnityEngine
 
     public static class GUI
     {
-        public static string LastLabel { get; private set; }
-
-        public static void Label(Rect position, string text, GUIStyle style) => LastLabel = text;
+        /// <summary>Nothing is drawn here.</summary>
+        public static void Label(Rect position, string text, GUIStyle style)
+        {
+        }
     }
 }

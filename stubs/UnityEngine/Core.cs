@@ -73,7 +73,7 @@ namespace UnityEngine
             Save();
         }
 
-        public static void Save()
+        private static void Save()
         {
             if (_path != null)
             {

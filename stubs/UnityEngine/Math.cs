@@ -302,12 +302,7 @@ namespace UnityEngine
 
     public static class Random
     {
-        private static System.Random _random = new System.Random();
-
-        public static void InitState(int seed)
-        {
-            _random = new System.Random(seed);
-        }
+        private static readonly System.Random _random = new System.Random();
 
         /// <summary>The int overload excludes max; max not above min gives min.</summary>
         public static int Range(int min, int max) => max <= min ? min : _random.Next(min, max);

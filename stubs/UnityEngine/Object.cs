@@ -21,8 +21,6 @@ namespace UnityEngine
             set => _name = value;
         }
 
-        public int GetInstanceID() => _id;
-
         public static implicit operator bool(Object o) => !ReferenceEquals(o, null) && !o._destroyed;
 
         public static bool operator ==(Object a, Object b)
