@@ -58,17 +58,16 @@ public class BlackMarketManager : Singleton<BlackMarketManager>
         }
 
         // Each line reads: id, type, count, weight, gold, rate, money. Lines starting with "--"
-        // are comments.
+        // are comments; blank lines, such as a trailing newline, are skipped.
         var lines = text.Split('\n');
         for (int i = 0, imax = lines.Length; i < imax; i++)
         {
-            if (lines[i].StartsWith("--"))
+            if (lines[i].StartsWith("--") || string.IsNullOrWhiteSpace(lines[i]))
             {
                 continue;
             }
 
-            // A blank line, such as a trailing newline, fails int.Parse; a duplicate id throws on
-            // Add.
+            // A duplicate id throws on Add.
             var values = lines[i].Replace("\r", string.Empty).Trim().Split(',');
             var data = new BlackMarketData
             {

@@ -23,9 +23,9 @@ public class BossDataManager : Singleton<BossDataManager>
         for (int i = 0, len = arr.Length; i < len; i++)
         {
             var line = arr[i];
-            // Lines that start with "--" are skipped. Blank or short lines throw on parse or
+            // Lines that start with "--" and blank lines are skipped. Short lines throw on
             // indexing.
-            if (line.StartsWith("--"))
+            if (line.StartsWith("--") || string.IsNullOrWhiteSpace(line))
                 continue;
             var lineArr = line.Replace("\r", string.Empty).Trim().Split(',');
             var data = new BossConfigData()

@@ -155,9 +155,9 @@ public class DailyGiftManager : Singleton<DailyGiftManager>
         for (int i = 0, len = arr.Length; i < len; i++)
         {
             var line = arr[i];
-            // Lines that start with "--" are comments. A blank line, for example a trailing
-            // newline, is not skipped and makes int.Parse throw.
-            if (line.StartsWith("--"))
+            // Lines that start with "--" are comments; blank lines, for example a trailing
+            // newline, are skipped.
+            if (line.StartsWith("--") || string.IsNullOrWhiteSpace(line))
                 continue;
             var lineArr = line.Replace("\r", string.Empty).Trim().Split(',');
             var enemyData = new DailyGiftData()

@@ -62,7 +62,7 @@ public class EnemyManager : Singleton<EnemyManager>
         _swordmanStartPos.x += AdjustScreenControl.Instance.OffsetWidthHalf;
         _swordmanStartPos.y -= AdjustScreenControl.Instance.OffsetHeightHalf;
         SwordmanFinalPos.x -= AdjustScreenControl.Instance.OffsetWidthHalf;
-        SwordmanFinalPos.y -= AdjustScreenControl.Instance.OffsetWidthHalf;
+        SwordmanFinalPos.y -= AdjustScreenControl.Instance.OffsetHeightHalf;
         //计算最大间隔
         int maxInterval = (int) ((_minMaxPos.w - _minMaxPos.z) / 5);
         for (int i = 0; i < 5; i++)

@@ -551,8 +551,8 @@ public class EquipmentDataManager : Singleton<EquipmentDataManager>
         int lineLen = lineArr.Length;
         for (int i = 0; i < lineLen; i++)
         {
-            // Lines starting with "--" are table comments.
-            if (lineArr[i].StartsWith("--"))
+            // Lines starting with "--" are table comments; blank lines are skipped.
+            if (lineArr[i].StartsWith("--") || string.IsNullOrWhiteSpace(lineArr[i]))
             {
                 continue;
             }
@@ -599,7 +599,7 @@ public class EquipmentDataManager : Singleton<EquipmentDataManager>
         int lineLen = lineArr.Length;
         for (int i = 0; i < lineLen; i++)
         {
-            if (lineArr[i].StartsWith("--"))
+            if (lineArr[i].StartsWith("--") || string.IsNullOrWhiteSpace(lineArr[i]))
             {
                 continue;
             }
@@ -637,7 +637,7 @@ public class EquipmentDataManager : Singleton<EquipmentDataManager>
         int lineLen = lineArr.Length;
         for (int i = 0; i < lineLen; i++)
         {
-            if (lineArr[i].StartsWith("--"))
+            if (lineArr[i].StartsWith("--") || string.IsNullOrWhiteSpace(lineArr[i]))
             {
                 continue;
             }

@@ -34,6 +34,7 @@ public class EquipmentGetView : MonoBehaviour
         ContentTrans.localScale = Vector3.zero;
         ContentTrans.DOScale(1, 0.5f);
 
+        CancelInvoke("Hide");
         Invoke("Hide", 1.5f);
     }
 

@@ -80,13 +80,13 @@ public class PlayerControl : MonoBehaviour
         }
         if (Input.GetMouseButtonDown(0))
         {
-            // A press that starts on UI never sets _isStartShoot, so the hold and release of that
-            // touch throw nothing.
-            if (Singleton<JudgeClickUI>.Instance.IsClickUI())
+            // A press that starts on UI clears _isStartShoot, even when an earlier drag was released
+            // in the dead zone, so the hold and release of that touch throw nothing.
+            _isStartShoot = !Singleton<JudgeClickUI>.Instance.IsClickUI();
+            if (!_isStartShoot)
             {
                 return;
             }
-            _isStartShoot = true;
 
             //计算力度
             Vector3 mousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);

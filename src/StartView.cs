@@ -327,8 +327,8 @@ public class StartView : MonoBehaviour
 
 
     /// <summary>
-    /// The "new" tag wins; the level-up tag is only updated while "new" is hidden, so both never
-    /// get turned on together.
+    /// The "new" tag wins; the level-up tag shows only while "new" is hidden, so both never show
+    /// together.
     /// </summary>
     void JudgeSuccessBtnTag()
     {
@@ -336,6 +336,8 @@ public class StartView : MonoBehaviour
 
         if (!EquipmentBtnTagNewObj.activeSelf)
             EquipmentBtnTagLevelUpObj.SetActive(EquipmentDataManager.Instance.IsShowCanLevelUpTag());
+        else
+            EquipmentBtnTagLevelUpObj.SetActive(false);
     }
 
     void Update()

@@ -27,8 +27,8 @@ public class StartViewHeadShot : MonoBehaviour
         Hide();
     }
     /// <summary>
-    /// The earlier fade is killed so a re-show can't keep fading the fresh pop-up; alpha goes back
-    /// to 1 before the pop-in.
+    /// The earlier fade and pop-in are killed so a re-show can't keep fading the fresh pop-up;
+    /// alpha goes back to 1 before the pop-in.
     /// </summary>
     public void Show()
     {
@@ -36,6 +36,7 @@ public class StartViewHeadShot : MonoBehaviour
 
         if (_tweenerCanvasGroup != null)
             _tweenerCanvasGroup.Kill();
+        transform.DOKill();
 
         transform.localScale = Vector3.zero;
         CanvasGroup.alpha = 1;

@@ -56,6 +56,7 @@ public class WeaponLevelUpView : MonoBehaviour
         _pos = pos;
         ContentTrans.position = _pos;
         ContentTrans.localScale = Vector3.zero;
+        ContentTrans.DOKill();
         ContentTrans.DOScale(1, 0.1f);
         ContentTrans.DOMove(new Vector3(_pos.x - 540, 112, _pos.z), 0.1f);
     }

@@ -95,6 +95,16 @@ namespace Tests
             Assert.True(player.IsFullHp);
             game.RunFrames(1);
             Assert.False(third.AppleObj);
+
+            var headShot = StartView.Instance.HeadShot;
+            game.Run(6);
+            StartView.Instance.ShowHeadShot();
+            game.Run(0.2f);
+            StartView.Instance.ShowHeadShot();
+            game.Run(0.7f);
+            Assert.Equal("X2", headShot.TipTxt.text);
+            Assert.Equal(1f, headShot.CanvasGroup.alpha);
+            Assert.Equal(Vector3.one, headShot.transform.localScale);
         }
 
         [Fact]
