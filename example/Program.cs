@@ -80,7 +80,7 @@ namespace Example
                 return 1;
             }
             game.Run(1);
-            Console.WriteLine($"Enemy dead {enemy.IsDead}; score {start.CurScoreTxt.text}; gold {start.GoldTxt.text}; kills {DataManager.Instance.EnemyCountDefeat}, headshots {DataManager.Instance.EnemyCountHeatshot}; progress {EnemyManager.Instance.Progress:P0}");
+            Console.WriteLine($"Enemy dead {enemy.IsDead}; score {start.CurScoreTxt.text}; gold {start.GoldTxt.text}; kills {DataManager.Instance.EnemyCountDefeat}, headshots {DataManager.Instance.EnemyCountHeadshot}; progress {EnemyManager.Instance.Progress:P0}");
 
             Console.WriteLine("Pause, then return to the menu");
             PlayView.Instance.ShowPauseView();

@@ -160,13 +160,13 @@ public class DailyGiftManager : Singleton<DailyGiftManager>
             if (line.StartsWith("--") || string.IsNullOrWhiteSpace(line))
                 continue;
             var lineArr = line.Replace("\r", string.Empty).Trim().Split(',');
-            var enemyData = new DailyGiftData()
+            var data = new DailyGiftData()
             {
                 Type = int.Parse(lineArr[0]),
                 Count = int.Parse(lineArr[1]),
                 Img = int.Parse(lineArr[2]),
             };
-            ConfigList.Add(enemyData);
+            ConfigList.Add(data);
         }
     }
 

@@ -51,27 +51,27 @@ public class DailyGiftView : MonoBehaviour
                 // -120).
                 go.transform.localPosition = new Vector3(-400 + 200 * (i % 5), 130 - 250 * (i / 5));
                 var cell = go.GetComponent<DailyGiftCell>();
-                var index = 1;
+                var status = 1;
                 if (takeStatus[i] == 0)
                 {
                     // Only the first unclaimed day becomes claimable, and later unclaimed days
                     // stay at 0.
                     if (isFind)
                     {
-                        index = 0;
+                        status = 0;
                     }
                     else
                     {
                         // If today's gift is already taken, the next day is offered through the
                         // ad-gated Next button.
-                        index = _status == 1 ? 3 : 2;
+                        status = _status == 1 ? 3 : 2;
                         isFind = true;
 
                         _index = i;
                         _canGetData = configList[i];
                     }
                 }
-                cell.Init(i + 1, configList[i], index);
+                cell.Init(i + 1, configList[i], status);
                 _cellList.Add(cell);
             }
             // The template is hidden after cloning, so it must not be active when it sits in the
@@ -189,8 +189,8 @@ public class DailyGiftView : MonoBehaviour
     private void Update()
     {
         // The ad buttons are covered while no rewarded video is loaded.
-        var isComplete = !AdsManager.Instance.IsLoadRewardedVideoComplete;
-        DoubleBtnCoverObj.SetActive(isComplete);
-        NextBtnCoverObj.SetActive(isComplete);
+        var isNotLoaded = !AdsManager.Instance.IsLoadRewardedVideoComplete;
+        DoubleBtnCoverObj.SetActive(isNotLoaded);
+        NextBtnCoverObj.SetActive(isNotLoaded);
     }
 }

@@ -11,7 +11,7 @@ public class DataManager : Singleton<DataManager>
     public int ShieldId { get; private set; }
     public int HelmetId { get; private set; }
     public int EnemyCountDefeat { get; private set; }
-    public int EnemyCountHeatshot { get; private set; }
+    public int EnemyCountHeadshot { get; private set; }
 
     /// <summary>
     /// 当前等级敌人数量
@@ -36,7 +36,7 @@ public class DataManager : Singleton<DataManager>
         ShieldId = PlayerPrefs.GetInt("EquipedShieldId", 0);
         HelmetId = PlayerPrefs.GetInt("EquipedHelmetId", 0);
         EnemyCountDefeat = PlayerPrefs.GetInt("EnemyCountDefeat", 0);
-        EnemyCountHeatshot = PlayerPrefs.GetInt("EnemyCountHeatshot", 0);
+        EnemyCountHeadshot = PlayerPrefs.GetInt("EnemyCountHeatshot", 0);
     }
 
     public void AddEnemyCountDefeat()
@@ -45,10 +45,10 @@ public class DataManager : Singleton<DataManager>
         PlayerPrefs.SetInt("EnemyCountDefeat", EnemyCountDefeat);
     }
 
-    public void AddEnemyCountEnemyCountHeatshot()
+    public void AddEnemyCountHeadshot()
     {
-        EnemyCountHeatshot++;
-        PlayerPrefs.SetInt("EnemyCountHeatshot", EnemyCountHeatshot);
+        EnemyCountHeadshot++;
+        PlayerPrefs.SetInt("EnemyCountHeatshot", EnemyCountHeadshot);
 
         AddEnemyCountDefeat();
     }

@@ -9,11 +9,11 @@ public class EnemyEquipmentControl : MonoBehaviour
     public void AddHelmet()
     {
         int count = Singleton<EquipmentDataManager>.Instance.TotalHelmetCount;
-        // Helmet ids are 1-based. Random.Range with int bounds excludes count, so the step runs
+        // Helmet ids are 1-based. Random.Range with int bounds excludes count, so the id runs
         // from 1 to count.
-        int step = Random.Range(0, count)+1;
+        int id = Random.Range(0, count)+1;
 
-        GameObject obj = EquipmentResManager.Instance.GetHelmet(step);
+        GameObject obj = EquipmentResManager.Instance.GetHelmet(id);
         GameObject helmetObj = GameObject.Instantiate(obj, HelmetTrans);
         // Enemy gear starts with a single hit count.
         helmetObj.GetComponent<Helmet>().SetHitCount(1, false);
@@ -23,9 +23,9 @@ public class EnemyEquipmentControl : MonoBehaviour
     {
         int count = Singleton<EquipmentDataManager>.Instance.TotalShieldCount;
         // Shield ids are 1-based, from 1 to count.
-        int step = Random.Range(0, count)+1;
+        int id = Random.Range(0, count)+1;
 
-        GameObject obj = EquipmentResManager.Instance.GetShield(step);
+        GameObject obj = EquipmentResManager.Instance.GetShield(id);
         GameObject shieldObj = GameObject.Instantiate(obj, ShieldTrans);
         shieldObj.GetComponent<Shield>().SetHitCount(1, false);
     }

@@ -119,7 +119,7 @@ public class EquipmentDataManager : Singleton<EquipmentDataManager>
                     // ConditionType 2 counts headshots; any other value counts defeated enemies.
                     if (_helmetConfigDataList[i].ConditionType == 2)
                     {
-                        if (DataManager.Instance.EnemyCountHeatshot >= _helmetConfigDataList[i].ConditionCount) return true;
+                        if (DataManager.Instance.EnemyCountHeadshot >= _helmetConfigDataList[i].ConditionCount) return true;
                     }
                     else
                     {
@@ -158,7 +158,7 @@ public class EquipmentDataManager : Singleton<EquipmentDataManager>
             {
                 if (_helmetConfigDataList[index].ConditionType == 2)
                 {
-                    if (DataManager.Instance.EnemyCountHeatshot >= _helmetConfigDataList[index].ConditionCount) return true;
+                    if (DataManager.Instance.EnemyCountHeadshot >= _helmetConfigDataList[index].ConditionCount) return true;
                 }
                 else
                 {
@@ -715,19 +715,19 @@ public class EquipmentDataManager : Singleton<EquipmentDataManager>
             // (total 40), rolls 0–9 give the first weapon and 10–39 the second. A weight of 0 is
             // never picked.
             int randomNumber = Random.Range(0, _totalWeaponWeight);
-            int temp = 0;
+            int weightStart = 0;
             int loopCount = _weaponConfigDataList.Count;
             for (int j = 0; j < loopCount; j++)
             {
-                int temp2 = temp + _weaponConfigDataList[j].Weight;
-                if (randomNumber >= temp && randomNumber < temp2)
+                int weightEnd = weightStart + _weaponConfigDataList[j].Weight;
+                if (randomNumber >= weightStart && randomNumber < weightEnd)
                 {
                     int id = _weaponConfigDataList[j].Id;
                     idList.Add(id);
                     break;
                 }
 
-                temp = temp2;
+                weightStart = weightEnd;
             }
         }
 

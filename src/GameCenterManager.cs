@@ -16,7 +16,7 @@ public class GameCenterManager : MonoBehaviour
     /// <summary>
     /// 爆头击杀敌人数
     /// </summary>
-    public const string EnemyCountHeatshot = "com.galrivio.thewarrior.headshotkills";
+    public const string EnemyCountHeadshot = "com.galrivio.thewarrior.headshotkills";
 
     /// <summary>
     /// 最高关数

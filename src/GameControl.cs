@@ -68,7 +68,7 @@ public class GameControl : MonoBehaviour
         PlayView.Instance.ShowSuccess();
 
         GameCenterManager.Instance.ReportScore("com.galrivio.thewarrior.kills", DataManager.Instance.EnemyCountDefeat);
-        GameCenterManager.Instance.ReportScore("com.galrivio.thewarrior.headshotkills", DataManager.Instance.EnemyCountHeatshot);
+        GameCenterManager.Instance.ReportScore("com.galrivio.thewarrior.headshotkills", DataManager.Instance.EnemyCountHeadshot);
 
         // Event names pad the weapon id to two digits, e.g. id 3 gives "WeaponUse03".
         StatsManager.Instance.LogEvent("WeaponUse" + DataManager.Instance.WeaponId.ToString("00"));
@@ -90,7 +90,7 @@ public class GameControl : MonoBehaviour
         // This stops the enemy spawn coroutine started in StartGame.
         StopAllCoroutines();
         GameCenterManager.Instance.ReportScore("com.galrivio.thewarrior.kills", DataManager.Instance.EnemyCountDefeat);
-        GameCenterManager.Instance.ReportScore("com.galrivio.thewarrior.headshotkills", DataManager.Instance.EnemyCountHeatshot);
+        GameCenterManager.Instance.ReportScore("com.galrivio.thewarrior.headshotkills", DataManager.Instance.EnemyCountHeadshot);
 
         // The level is padded to three digits, e.g. level 7 gives "GameFailLevel007".
         StatsManager.Instance.LogEvent("GameFailLevel" + DataManager.Instance.Level.ToString("000"));

@@ -42,8 +42,8 @@ public class GiftView : MonoBehaviour
 
         // Elapsed whole seconds, since one second is 10,000,000 ticks. With no saved claim, the
         // elapsed time is far above the interval, so the gift is ready.
-        long curTime = (DateTime.Now.Ticks - _lastGiftTime) / 10000000;
-        if (curTime > _GiftIntervalTime)
+        long elapsedTime = (DateTime.Now.Ticks - _lastGiftTime) / 10000000;
+        if (elapsedTime > _GiftIntervalTime)
         {
             GiftBtn.enabled = true;
             GiftBtnTxt.text = "GET";
@@ -51,7 +51,7 @@ public class GiftView : MonoBehaviour
         else
         {
             GiftBtn.enabled = false;
-            GiftBtnTxt.text = GetTimeString(_GiftIntervalTime - curTime);
+            GiftBtnTxt.text = GetTimeString(_GiftIntervalTime - elapsedTime);
         }
     }
 
@@ -80,13 +80,13 @@ public class GiftView : MonoBehaviour
 
     public void OnClickWatchAds()
     {
-        AdsManager.Instance.ShowRewardedInterstitial(WatchAdseCallBack);
+        AdsManager.Instance.ShowRewardedInterstitial(WatchAdsCallBack);
     }
 
     /// <summary>
     /// Only a completed ad grants gold. The ad path does not touch the gift cooldown.
     /// </summary>
-    private void WatchAdseCallBack(bool isAward)
+    private void WatchAdsCallBack(bool isAward)
     {
         if (isAward)
         {

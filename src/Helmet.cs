@@ -29,10 +29,10 @@ public class Helmet : MonoBehaviour
     /// <summary>
     /// 设置可生效的次数
     /// </summary>
-    public void SetHitCount(int count, bool isplayer = false)
+    public void SetHitCount(int count, bool isPlayer = false)
     {
         _hitCount = count;
-        _isPlayer = isplayer;
+        _isPlayer = isPlayer;
         // While the helmet still has hits left its own collider takes the blow and the wearer's
         // collider two levels up stays off; a count of zero or less does the reverse.
         GetComponent<Collider2D>().enabled = _hitCount > 0;

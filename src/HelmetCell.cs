@@ -60,7 +60,7 @@ public class HelmetCell : MonoBehaviour
             {
                 if (_configData.ConditionType == 2)
                 {
-                    status = DataManager.Instance.EnemyCountHeatshot >= _configData.ConditionCount ? 4 : 1;
+                    status = DataManager.Instance.EnemyCountHeadshot >= _configData.ConditionCount ? 4 : 1;
                 }
                 else
                 {
@@ -112,7 +112,7 @@ public class HelmetCell : MonoBehaviour
             }
             else if (_configData.ConditionType == 2)
             {
-                DescTxt.text = "Make " + DataManager.Instance.EnemyCountHeatshot + "/" + _configData.ConditionCount + " headshots";
+                DescTxt.text = "Make " + DataManager.Instance.EnemyCountHeadshot + "/" + _configData.ConditionCount + " headshots";
             }
             else
             {

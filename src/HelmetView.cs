@@ -75,11 +75,11 @@ public class HelmetView : MonoBehaviour
         // and visible height 1000 gives cells 2 to 6.
         float showHeight = AdjustScreenControl.TrueHeight - 307;
         float pos = ContentTrans.localPosition.y;
-        int tempStartIndex = Mathf.CeilToInt((showHeight + pos) / 232);
-        int tempEndIndex = (int)(pos / 232);
+        int endIndex = Mathf.CeilToInt((showHeight + pos) / 232);
+        int startIndex = (int)(pos / 232);
         for (int i = 0, i_max = _cellList.Count; i < i_max; i++)
         {
-            _cellList[i].SetIsLooked(i >= tempEndIndex && i < tempStartIndex);
+            _cellList[i].SetIsLooked(i >= startIndex && i < endIndex);
         }
     }
 }

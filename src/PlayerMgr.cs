@@ -11,7 +11,7 @@ public class PlayerMgr : Singleton<PlayerMgr>
     /// 玩家人物控制
     /// </summary>
     public PlayerControl PlayerContrl { get; private set; }
-    private Transform _parenTransform;
+    private Transform _parentTransform;
     private bool _isInGame;
     private Vector3 _leaveGamePos = new Vector3(-529, -252);
     private Vector3 _inGamePos = new Vector3(-685, -282);
@@ -22,7 +22,7 @@ public class PlayerMgr : Singleton<PlayerMgr>
     /// <param name="parentTrans"></param>
     public void Init(Transform parentTrans)
     {
-        _parenTransform = parentTrans;
+        _parentTransform = parentTrans;
 
         _isInGame = false;
         // The base positions are shifted by half the screen offset, so the player stays anchored
@@ -38,7 +38,7 @@ public class PlayerMgr : Singleton<PlayerMgr>
     {
         // Any earlier player is destroyed first, so only one player exists under the parent.
         Reset();
-        GameObject player = Object.Instantiate(Resources.Load<GameObject>("Player/Caster"), _parenTransform);
+        GameObject player = Object.Instantiate(Resources.Load<GameObject>("Player/Caster"), _parentTransform);
         player.name = "Player";
         // A newly created player uses the current in-game or menu placement without tweening.
         player.transform.localPosition = _isInGame ? _inGamePos : _leaveGamePos;

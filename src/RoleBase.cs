@@ -150,7 +150,7 @@ public abstract class RoleBase : MonoBehaviour
     /// <summary>
     /// 开关角色身上所有的铰链
     /// </summary>
-    public void SetHingJoint2DStatus(bool isEnable)
+    public void SetHingeJoint2DStatus(bool isEnable)
     {
         HingeJoint2D[] joints = GetComponentsInChildren<HingeJoint2D>(true);
         for (int i = 0, len = joints.Length; i < len; i++)

@@ -23,10 +23,10 @@ public class Shield : MonoBehaviour
     /// <summary>
     /// 设置可生效的次数
     /// </summary>
-    public void SetHitCount(int count, bool isplayer = false)
+    public void SetHitCount(int count, bool isPlayer = false)
     {
         _hitCount = count;
-        _isPlayer = isplayer;
+        _isPlayer = isPlayer;
     }
 
     /// <summary>

@@ -49,9 +49,9 @@ public class ShieldView : MonoBehaviour
             // Cells are 232 units apart. With the banner, cell i sits at y = -242 - 232*i, so cell
             // 2 is at -706.
             cell.transform.localPosition = new Vector3(10, upItemY - i * 232);
-            var shopCell = cell.GetComponent<ShieldCell>();
-            shopCell.Init(dataList[i]);
-            _cellList.Add(shopCell);
+            var shieldCell = cell.GetComponent<ShieldCell>();
+            shieldCell.Init(dataList[i]);
+            _cellList.Add(shieldCell);
         }
         CellObj.SetActive(false);
         // Content height reaches the bottom of the last cell: its depth plus a 222 cell height and

@@ -40,10 +40,10 @@ public class ShowFrame : MonoBehaviour
 
     void OnGUI()
     {
-        GUIStyle bb = new GUIStyle();
-        bb.normal.background = null;
-        bb.normal.textColor = new Color(1.0f, 0.0f, 0.0f);
-        bb.fontSize = 40;
-        GUI.Label(new Rect(50, 10, 100, 100), "FPS: " + m_FPS, bb);
+        GUIStyle style = new GUIStyle();
+        style.normal.background = null;
+        style.normal.textColor = new Color(1.0f, 0.0f, 0.0f);
+        style.fontSize = 40;
+        GUI.Label(new Rect(50, 10, 100, 100), "FPS: " + m_FPS, style);
     }
 }

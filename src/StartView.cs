@@ -330,7 +330,7 @@ public class StartView : MonoBehaviour
     /// The "new" tag wins; the level-up tag shows only while "new" is hidden, so both never show
     /// together.
     /// </summary>
-    void JudgeSuccessBtnTag()
+    void JudgeEquipmentBtnTag()
     {
         EquipmentBtnTagNewObj.SetActive(EquipmentDataManager.Instance.IsShowNewTag());
 
@@ -344,7 +344,7 @@ public class StartView : MonoBehaviour
     {
         if (!PlayView.Instance.gameObject.activeSelf)
         {
-            JudgeSuccessBtnTag();
+            JudgeEquipmentBtnTag();
         }
 
         if (_newGold > 0)

@@ -199,7 +199,7 @@ public class WeaponArrow : WeaponBase
                 {
                     if (bodyType == 3)
                     {
-                        Singleton<DataManager>.Instance.AddEnemyCountEnemyCountHeatshot();
+                        Singleton<DataManager>.Instance.AddEnemyCountHeadshot();
                     }
                     else
                     {

@@ -40,10 +40,10 @@ public class WeaponEffect10 : WeaponEffectBase
         var eulerAngle = transform.localEulerAngles;
         var position = transform.localPosition;
         // Half the screen height plus 100 puts the spawn points just off screen.
-        float trueHeight = AdjustScreenControl.TrueHeight / 2 + 100;
-        int trueWidth = (int)AdjustScreenControl.TrueWidth / 2;
+        float offScreenY = AdjustScreenControl.TrueHeight / 2 + 100;
+        int halfWidth = (int)AdjustScreenControl.TrueWidth / 2;
         var spear = GetComponent<WeaponSpear>();
-        Vector3 vector = new Vector3(Random.Range(-500, trueWidth), -trueHeight);
+        Vector3 vector = new Vector3(Random.Range(-500, halfWidth), -offScreenY);
         if (Mathf.Abs(vector.x - position.x) < 150)
         {
             vector.x += 150;
@@ -55,7 +55,7 @@ public class WeaponEffect10 : WeaponEffectBase
         // keeps them on a straight line to the target.
         weapon.GetComponent<WeaponEffect10>().SetNotEffect();
         weapon.GetComponent<WeaponSpear>().DefaultGS = 0;
-        vector = new Vector3(Random.Range(-trueWidth, trueWidth), trueHeight);
+        vector = new Vector3(Random.Range(-halfWidth, halfWidth), offScreenY);
         if (Mathf.Abs(vector.x - position.x) < 150)
         {
             vector.x -= 150;

@@ -27,6 +27,6 @@ public class WeaponEffect9 : WeaponEffectBase
             joint.enabled = false;
             return;
         }
-        roleBase.SetHingJoint2DStatus(false);
+        roleBase.SetHingeJoint2DStatus(false);
     }
 }

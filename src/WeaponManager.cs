@@ -109,11 +109,11 @@ public class WeaponManager : Singleton<WeaponManager>
         _parentTrans);
         clone.transform.localScale = templateTrans.lossyScale;
         clone.name = "arrow";
-        WeaponArrow weaponArray = clone.GetComponent<WeaponArrow>();
+        WeaponArrow weaponArrow = clone.GetComponent<WeaponArrow>();
 
-        weaponArray.Init(force, isPlayer, role);
+        weaponArrow.Init(force, isPlayer, role);
 
-        _weaponList.Add(weaponArray);
+        _weaponList.Add(weaponArrow);
         AudioManager.Instance.PlayAudio(AudioPlayType.WeaponCreateArrow);
     }
 
@@ -132,11 +132,11 @@ public class WeaponManager : Singleton<WeaponManager>
         _parentTrans);
         // The fireball keeps the prefab scale, unlike spears and arrows.
         clone.name = "fireball";
-        WeaponFireBall fireballArray = clone.GetComponent<WeaponFireBall>();
+        WeaponFireBall weaponFireBall = clone.GetComponent<WeaponFireBall>();
 
-        fireballArray.Init(force, isPlayer, role);
+        weaponFireBall.Init(force, isPlayer, role);
 
-        _weaponList.Add(fireballArray);
+        _weaponList.Add(weaponFireBall);
         AudioManager.Instance.PlayAudio(AudioPlayType.WeaponCreateFireball);
     }
 

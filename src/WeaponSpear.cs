@@ -159,57 +159,57 @@ public class WeaponSpear : WeaponBase
         // Set before the hit-part branches, so a weapon that hits a helmet and returns early is
         // also treated as spent.
         _isAttack = true;
-        bool isAddForce = false;
+        bool isDead = false;
         if (other.gameObject.CompareTag("Person"))
         {
-            int effect;
+            int bodyType;
             // Damage multipliers: head ×4, body ×2, other parts ×1. For example, 51 damage does
             // 204 to the head. Hit returns whether this blow is what triggers the death handling
             // below.
             int realDamage = _isPlayer ? _effectBase.DamageChange(_damage) : _damage;
             if (other.name.StartsWith("Head"))
             {
-                isAddForce = role.Hit(realDamage * 4);
+                isDead = role.Hit(realDamage * 4);
                 Singleton<WeaponManager>.Instance.CreateBloodHead(other.transform,transform.position, transform.localEulerAngles.z);
-                effect = 3;
+                bodyType = 3;
             }
             else if (other.name.StartsWith("Body"))
             {
-                isAddForce = role.Hit(realDamage * 2);
-                effect = 2;
+                isDead = role.Hit(realDamage * 2);
+                bodyType = 2;
                 forceMultiple = 2;
             }
             else
             {
-                isAddForce = role.Hit(realDamage);
-                effect = 1;
+                isDead = role.Hit(realDamage);
+                bodyType = 1;
             }
             Singleton<WeaponManager>.Instance.CreateBlood(transform.position);
 
-            // Effect code 4 marks a kill and replaces the hit-part code for score and gold.
+            // Body type 4 marks a kill and replaces the hit-part code for score and gold.
             // Headshot audio and the headshot prompt therefore only fire while the target survives
             // the hit.
             if (role.IsDead)
             {
-                effect = 4;
+                bodyType = 4;
             }
-            AudioManager.Instance.PlayAudio(effect == 3 ? AudioPlayType.WeaponHitHead : AudioPlayType.WeaponHitBody);
+            AudioManager.Instance.PlayAudio(bodyType == 3 ? AudioPlayType.WeaponHitHead : AudioPlayType.WeaponHitBody);
 
             if (_isPlayer)
             {
-                int scoreAdd = Singleton<DataManager>.Instance.HitAddScore(effect);
-                Singleton<PromptManager>.Instance.CreateAddScore(role.Rigidbody2DArray[0].transform.position, scoreAdd, effect == 3);
-                if (effect == 3)
+                int scoreAdd = Singleton<DataManager>.Instance.HitAddScore(bodyType);
+                Singleton<PromptManager>.Instance.CreateAddScore(role.Rigidbody2DArray[0].transform.position, scoreAdd, bodyType == 3);
+                if (bodyType == 3)
                 {
                     StartView.Instance.ShowHeadShot();
                 }
 
-                // Gold and kill counts are tied to isAddForce on a role not yet marked dead.
+                // Gold and kill counts are tied to isDead on a role not yet marked dead.
                 // SetStatus(true) further down is what marks it, so each kill is rewarded once.
-                if (isAddForce && !role.IsDead)
+                if (isDead && !role.IsDead)
                 {
                     //增加金币数量
-                    Singleton<DataManager>.Instance.HitDeadAddGold(effect,StartViewHeadShot.Instance.Count);
+                    Singleton<DataManager>.Instance.HitDeadAddGold(bodyType,StartViewHeadShot.Instance.Count);
                 }
 
                 if (role.IsBoss)
@@ -217,11 +217,11 @@ public class WeaponSpear : WeaponBase
                     Singleton<WeaponManager>.Instance.AddBossHitWeapon(gameObject);
                 }
 
-                if (isAddForce && !role.IsDead)
+                if (isDead && !role.IsDead)
                 {
-                    if (effect == 3)
+                    if (bodyType == 3)
                     {
-                        Singleton<DataManager>.Instance.AddEnemyCountEnemyCountHeatshot();
+                        Singleton<DataManager>.Instance.AddEnemyCountHeadshot();
                     }
                     else
                     {
@@ -232,7 +232,7 @@ public class WeaponSpear : WeaponBase
             }
             else
             {
-                if (role.GetComponent<PlayerControl>() && !isAddForce)
+                if (role.GetComponent<PlayerControl>() && !isDead)
                 {
                     AudioManager.Instance.PlayAudio(AudioPlayType.PlayerBeHitNoDead);
                 }
@@ -282,7 +282,7 @@ public class WeaponSpear : WeaponBase
         TrailObj.SetActive(false);
         transform.GetComponentInChildren<Collider2D>().enabled = false;
         transform.GetComponent<Rigidbody2D>().simulated = false;
-        if (isAddForce)
+        if (isDead)
         {
             // Only the first killing blow runs death handling. A player killed by an enemy weapon
             // ends the game through Fail, and any other role is handed to EnemyManager.

@@ -74,7 +74,7 @@ namespace Tests
             Assert.True(enemy.IsDead);
             Assert.Equal(1 + 4, DataManager.Instance.CurScore);
             Assert.Equal(10, DataManager.Instance.Gold);
-            Assert.Equal(1, DataManager.Instance.EnemyCountHeatshot);
+            Assert.Equal(1, DataManager.Instance.EnemyCountHeadshot);
             Assert.Equal(1, DataManager.Instance.EnemyCountDefeat);
             Assert.Equal(400 / 3f, progress.sizeDelta.x, 1);
 

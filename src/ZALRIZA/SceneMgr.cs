@@ -41,7 +41,7 @@ namespace ZALRIZA
         /// <summary>
         /// 上一个场景
         /// </summary>
-        private BaseScene _lastScent;
+        private BaseScene _lastScene;
 
         /// <summary>
         /// 场景工厂
@@ -72,7 +72,7 @@ namespace ZALRIZA
                 _currentScene.Exit();
             }
 
-            _lastScent = _currentScene;
+            _lastScene = _currentScene;
 
             // Each scene is created and Init() is run once, then the scene is cached. Enter() runs
             // on every switch, even to the current scene. Init(sceneFactory) must run before the
