@@ -86,8 +86,7 @@ public class BlackMarketManager : Singleton<BlackMarketManager>
     public void ShowView()
     {
         var curTime = System.DateTime.Now.Ticks;
-        // Ticks are units of 100 ns, so dividing by 10^7 gives seconds.
-        var intervalTime = (curTime - _lastRefreshTime) / 10000000;
+        var intervalTime = (curTime - _lastRefreshTime) / System.TimeSpan.TicksPerSecond;
         if (intervalTime > IntervalRefreshTime || ShowSaveData.DataList.Count == 0)
         {
             RefreshShowData();
@@ -101,12 +100,12 @@ public class BlackMarketManager : Singleton<BlackMarketManager>
         if (!isUseCurTime)
         {
             var curTime = System.DateTime.Now.Ticks;
-            var intervalTime = (curTime - _lastRefreshTime) / 10000000;
+            var intervalTime = (curTime - _lastRefreshTime) / System.TimeSpan.TicksPerSecond;
             if (ShowSaveData.DataList.Count > 0)
             {
                 // Aligns the time to the last 30-minute boundary: with 4000 s elapsed, 4000 % 1800
                 // = 400, so the refresh time is set 400 s ago.
-                _lastRefreshTime = curTime - intervalTime % IntervalRefreshTime * 10000000;
+                _lastRefreshTime = curTime - intervalTime % IntervalRefreshTime * System.TimeSpan.TicksPerSecond;
             }
             else
             {

@@ -50,10 +50,9 @@ public class BlackMarketView : MonoBehaviour
         };
 
         _restTimeCal = System.DateTime.Now.Ticks;
-        // Ticks are 100 ns, so dividing by 10,000,000 gives seconds; a refresh 600 s ago leaves
-        // 1200 s. The value can be zero or negative, and the first tick in Update then forces a
-        // restock.
-        _restTime = 1800 - (int)((_restTimeCal - lastRefreshTime) / 10000000);
+        // A refresh 600 s ago leaves 1200 s. The value can be zero or negative, and the first
+        // tick in Update then forces a restock.
+        _restTime = BlackMarketManager.IntervalRefreshTime - (int)((_restTimeCal - lastRefreshTime) / System.TimeSpan.TicksPerSecond);
         CountDownTxt.text = GetTimeString(_restTime);
     }
 
@@ -106,7 +105,7 @@ public class BlackMarketView : MonoBehaviour
         var tick = System.DateTime.Now.Ticks;
         // At most one second is counted per frame, so after a long stall the count catches up over
         // the following frames.
-        if (tick - _restTimeCal < 10000000)
+        if (tick - _restTimeCal < System.TimeSpan.TicksPerSecond)
             return;
         _restTime--;
         if (_restTime <= 0)
@@ -118,11 +117,11 @@ public class BlackMarketView : MonoBehaviour
             // The one-second base resets to now here, but otherwise it moves forward by exactly
             // one second so that fractions are not lost.
             _restTimeCal = tick;
-            _restTime = 1800;
+            _restTime = BlackMarketManager.IntervalRefreshTime;
         }
         else
         {
-            _restTimeCal += 10000000;
+            _restTimeCal += System.TimeSpan.TicksPerSecond;
         }
         CountDownTxt.text = GetTimeString(_restTime);
     }

@@ -83,7 +83,7 @@ public class DataManager : Singleton<DataManager>
         Level++;
         PlayerPrefs.SetInt("Level", Level);
 
-        GameCenterManager.Instance.ReportScore("com.galrivio.thewarrior.highlevel", Level);
+        GameCenterManager.Instance.ReportScore(GameCenterManager.Level, Level);
         StatsManager.Instance.LogEvent("Level" + Level.ToString("000"));
     }
 

@@ -19,11 +19,11 @@ public class EquipmentGetCell : MonoBehaviour
         gameObject.SetActive(true);
         switch (type)
         {
-            case 4:
+            case GetEffectShowType.Helmet:
                 IconImg.sprite = Resources.Load<Sprite>("EquipmentIcon/Helmet/" + id  + "_1");
                 BgImg.color = Color.white;
                 break;
-            case 5:
+            case GetEffectShowType.Shield:
                 IconImg.sprite = Resources.Load<Sprite>("EquipmentIcon/Shield/" + id + "_1");
                 BgImg.color = Color.white;
                 break;

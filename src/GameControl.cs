@@ -67,8 +67,8 @@ public class GameControl : MonoBehaviour
         DataManager.Instance.ChangeLevel();
         PlayView.Instance.ShowSuccess();
 
-        GameCenterManager.Instance.ReportScore("com.galrivio.thewarrior.kills", DataManager.Instance.EnemyCountDefeat);
-        GameCenterManager.Instance.ReportScore("com.galrivio.thewarrior.headshotkills", DataManager.Instance.EnemyCountHeadshot);
+        GameCenterManager.Instance.ReportScore(GameCenterManager.EnemyCountDefeat, DataManager.Instance.EnemyCountDefeat);
+        GameCenterManager.Instance.ReportScore(GameCenterManager.EnemyCountHeadshot, DataManager.Instance.EnemyCountHeadshot);
 
         // Event names pad the weapon id to two digits, e.g. id 3 gives "WeaponUse03".
         StatsManager.Instance.LogEvent("WeaponUse" + DataManager.Instance.WeaponId.ToString("00"));
@@ -89,8 +89,8 @@ public class GameControl : MonoBehaviour
         IsStart = false;
         // This stops the enemy spawn coroutine started in StartGame.
         StopAllCoroutines();
-        GameCenterManager.Instance.ReportScore("com.galrivio.thewarrior.kills", DataManager.Instance.EnemyCountDefeat);
-        GameCenterManager.Instance.ReportScore("com.galrivio.thewarrior.headshotkills", DataManager.Instance.EnemyCountHeadshot);
+        GameCenterManager.Instance.ReportScore(GameCenterManager.EnemyCountDefeat, DataManager.Instance.EnemyCountDefeat);
+        GameCenterManager.Instance.ReportScore(GameCenterManager.EnemyCountHeadshot, DataManager.Instance.EnemyCountHeadshot);
 
         // The level is padded to three digits, e.g. level 7 gives "GameFailLevel007".
         StatsManager.Instance.LogEvent("GameFailLevel" + DataManager.Instance.Level.ToString("000"));

@@ -70,9 +70,7 @@ public class GameManager : MonoBehaviour
             Singleton<StatsManager>.Instance.LogEvent2("game_endlevel",new Dictionary<string, string>() { { "endlevel", Singleton<DataManager>.Instance.Level.ToString() } });
             if (_startTime > 0)
             {
-                // Ticks are 100 ns each, so dividing by 10,000,000 gives whole seconds. For
-                // example, 3e9 ticks is 300 s.
-                long time = (DateTime.Now.Ticks - _startTime) / 10000000;
+                long time = (DateTime.Now.Ticks - _startTime) / TimeSpan.TicksPerSecond;
                 Singleton<StatsManager>.Instance.LogEvent2("playtime_session", new Dictionary<string, string>() { { "time", time.ToString() } });
                 // Resetting to -1 stops a pause followed by a quit from reporting the same session
                 // twice.
@@ -92,7 +90,7 @@ public class GameManager : MonoBehaviour
     {
         if (_startTime > 0)
         {
-            long time = (DateTime.Now.Ticks - _startTime) / 10000000;
+            long time = (DateTime.Now.Ticks - _startTime) / TimeSpan.TicksPerSecond;
             Singleton<StatsManager>.Instance.LogEvent2("playtime_session", new Dictionary<string, string>() { { "time", time.ToString() } });
             _startTime = -1;
             Debug.Log("在线时长：" + time);

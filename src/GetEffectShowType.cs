@@ -1,6 +1,6 @@
 /// <summary>
-/// Reward kinds shown by GetEffectManager.ShowView; EquipmentGetCell draws 4 as a helmet, 5 as a
-/// shield and anything else as a weapon.
+/// Reward kinds shown by GetEffectManager.ShowView; EquipmentGetCell draws Helmet and Shield
+/// as such and anything else as a weapon.
 /// </summary>
 public static class GetEffectShowType
 {

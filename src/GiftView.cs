@@ -40,9 +40,9 @@ public class GiftView : MonoBehaviour
         if (GiftBtn.enabled)
             return;
 
-        // Elapsed whole seconds, since one second is 10,000,000 ticks. With no saved claim, the
-        // elapsed time is far above the interval, so the gift is ready.
-        long elapsedTime = (DateTime.Now.Ticks - _lastGiftTime) / 10000000;
+        // Elapsed whole seconds. With no saved claim, the elapsed time is far above the interval,
+        // so the gift is ready.
+        long elapsedTime = (DateTime.Now.Ticks - _lastGiftTime) / TimeSpan.TicksPerSecond;
         if (elapsedTime > _GiftIntervalTime)
         {
             GiftBtn.enabled = true;

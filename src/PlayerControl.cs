@@ -95,7 +95,7 @@ public class PlayerControl : MonoBehaviour
             _lastPos = (Vector2)transform.parent.InverseTransformPoint(mousePos);
 
             //初始化力度
-            _curForce = 40000.0f;
+            _curForce = _MinForce;
 
             //播放动画
             _anim.SetInteger("idle", 1);
@@ -120,7 +120,7 @@ public class PlayerControl : MonoBehaviour
                 return;
             }
 
-            float angle = Mathf.Atan2(curPos.y - this._lastPos.y, curPos.x - this._lastPos.x) * 180 / 3.1415926f;
+            float angle = Mathf.Atan2(curPos.y - this._lastPos.y, curPos.x - this._lastPos.x) * 180 / Mathf.PI;
 
             // Dragging left turns the angle by 180 degrees, so the aim points from the finger back
             // toward the press point and stays within -90..90.
@@ -199,7 +199,7 @@ public class PlayerControl : MonoBehaviour
         List<Vector3> pathPointList = new List<Vector3>();
         // Step count grows with force: 8 at 40000, 22 at 100000. Only odd steps become points,
         // giving 4 and 11 points.
-        float count = 8.0f + (_curForce - 40000) / 60000.0f * 14.0f;
+        float count = 8.0f + (_curForce - _MinForce) / 60000.0f * 14.0f;
         while (index < count)
         {
             index++;

@@ -5,7 +5,7 @@ using static LF.Unity.LF;
 public class StatsManager : ZALRIZA.Singleton<StatsManager>
 {
     private long _lastSendTime;//上一次发送时间
-    private const int _AMinute = 10 * 60 * 1000000;
+    private const long _AMinute = System.TimeSpan.TicksPerMinute;
 
     /// <summary>
     /// 初始化
