@@ -66,7 +66,7 @@ public class AdsManager : UnityEngine.MonoBehaviour
         var curTemp = DateTime.Now.Ticks;
         // Ticks from DateTime.Now can go backwards after a clock change; in that case the
         // interstitial is skipped.
-        if (((curTemp - _endTime) < 0))
+        if (curTemp - _endTime < 0)
         {
             return;
         }

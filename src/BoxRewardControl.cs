@@ -206,9 +206,8 @@ public class BoxRewardControl : MonoBehaviour
             Singleton<EquipmentDataManager>.Instance.WeaponAddCount(_idList, 1);
             // The count is fixed before the loop because appending grows the list. Without it the
             // loop would never finish.
-            int initCount = _idList.Count;
             //得到两倍的装备
-            for (int i = 0, count = initCount; i < count; i++)
+            for (int i = 0, count = _idList.Count; i < count; i++)
             {
                 _idList.Add(_idList[i]);
             }

@@ -94,13 +94,11 @@ public class EnemyManager : Singleton<EnemyManager>
         {
             for (int i = _curDeadEnemy; i < _totalEnemy; i++)
             {
-                EnemyType type;
-                GameObject role = CreateEnemy(i, out type);
+                GameObject role = CreateEnemy(i, out EnemyType type);
                 role.transform.localPosition = GenerateEnemyPos(type);
                 role.transform.localScale = scale;
                 RoleBase item = role.GetComponent<RoleBase>();
                 _roleList.Add(item);
-                Rigidbody2D rb2D;
                 // When the player is hurt, about 31% of enemies carry an apple (0..30 of 0..99).
                 bool isShowApple = !PlayerMgr.Instance.PlayerContrl.IsFullHp && Random.Range(0, 100) <= 30;
                 item.AppleObj.SetActive(isShowApple);
@@ -109,10 +107,9 @@ public class EnemyManager : Singleton<EnemyManager>
                     item.AppleObj.transform.parent = Random.Range(0, 100) < 50 ? item.ApplePosTrans1 : item.ApplePosTrans2;
                     item.AppleObj.transform.localPosition = Vector3.zero;
                     item.AppleObj.transform.localEulerAngles = Vector3.zero;
-                    rb2D = item.AppleObj.GetComponent<Rigidbody2D>();
                     // On sword enemies the apple is kinematic so it stays on the moving body.
                     // Elsewhere it can fall.
-                    rb2D.bodyType = type == EnemyType.Swordman || type == EnemyType.SwordmanShield
+                    item.AppleObj.GetComponent<Rigidbody2D>().bodyType = type == EnemyType.Swordman || type == EnemyType.SwordmanShield
                         ? RigidbodyType2D.Kinematic
                         : RigidbodyType2D.Dynamic;
                 }

@@ -681,10 +681,9 @@ public class EquipmentDataManager : Singleton<EquipmentDataManager>
     /// <summary>
     /// 获取一把武器的伤害提升
     /// </summary>
-    public int GetOneWeaponDamage(int id, int Level = -1)
+    public int GetOneWeaponDamage(int id, int level = -1)
     {
-        // A negative Level (the default -1) means the saved level is used.
-        int level = Level;
+        // A negative level (the default -1) means the saved level is used.
         if (level < 0) level = WeaponSaveData.DataList[id - 1].Level;
         // Each level above 1 adds 10% of base attack, truncated, so attack 100 at level 3 gives
         // 120.
@@ -694,9 +693,8 @@ public class EquipmentDataManager : Singleton<EquipmentDataManager>
     /// <summary>
     /// 获取指定武器的特效概率
     /// </summary>
-    public int GetOneWeaponEffectProbability(int id, int Level = -1)
+    public int GetOneWeaponEffectProbability(int id, int level = -1)
     {
-        int level = Level;
         if (level < 0) level = WeaponSaveData.DataList[id - 1].Level;
         // EffectPro holds one value per level, for levels 1 to 5.
         return _weaponConfigDataList[id - 1].EffectPro[level - 1];
@@ -722,8 +720,7 @@ public class EquipmentDataManager : Singleton<EquipmentDataManager>
                 int weightEnd = weightStart + _weaponConfigDataList[j].Weight;
                 if (randomNumber >= weightStart && randomNumber < weightEnd)
                 {
-                    int id = _weaponConfigDataList[j].Id;
-                    idList.Add(id);
+                    idList.Add(_weaponConfigDataList[j].Id);
                     break;
                 }
 

@@ -126,12 +126,12 @@ public class EquipmentView : MonoBehaviour
         // 1.
         CloseBtnTrans.localScale = Vector3.zero;
         ContentTrans.DOLocalMoveX(AdjustScreenControl.TrueWidth / 2 - 860, 0.5f, false).onComplete =
-            new TweenCallback(delegate ()
+            delegate
             {
-                CloseBtnTrans.DOScale(1.2f, 0.1f).onComplete = new TweenCallback(delegate ()
+                CloseBtnTrans.DOScale(1.2f, 0.1f).onComplete = delegate
                 {
                     CloseBtnTrans.DOScale(1f, 0.1f);
-                });
+                };
 
                 // Guide for level 3 from the play screen: the equip button of weapon cell 1 is
                 // moved under GuideObj so it draws above the guide mask. JudgeHideGuide puts it
@@ -151,7 +151,7 @@ public class EquipmentView : MonoBehaviour
                     btn1.parent = GuideObj.transform;
 
                 }
-            });
+            };
 
         _isShow = true;
         RefreshGold();
@@ -196,7 +196,7 @@ public class EquipmentView : MonoBehaviour
     public void Hide()
     {
         ContentTrans.DOLocalMoveX(AdjustScreenControl.TrueWidth / 2, 0.5f, false).onComplete =
-            new TweenCallback(delegate ()
+            delegate
             {
                 if (_fromView == 0)
                 {
@@ -206,7 +206,7 @@ public class EquipmentView : MonoBehaviour
                 {
                     PlayView.Instance.EquipmentViewHideEnd();
                 }
-            });
+            };
         _isShow = false;
 
         // The player is scaled back right away, while the play screen's children return once the

@@ -231,10 +231,10 @@ public class HelmetCell : MonoBehaviour
         EquipmentView.Instance.RefreshGold();
 
         Icon.transform.DOScale(1.3f, 0.17f).onComplete =
-            new TweenCallback(delegate ()
+            delegate
             {
                 Icon.transform.DOScale(1, 0.17f);
-            });
+            };
     }
 
     public void OnClickEquip()

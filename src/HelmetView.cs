@@ -17,18 +17,16 @@ public class HelmetView : MonoBehaviour
         List<HelmetData> helmetDataList = EquipmentDataManager.Instance.HelmetSaveData.DataList;
         Transform parent = CellObj.transform.parent;
 
-        GameObject tempObj;
-        HelmetCell tempCell;
         for (int i = 0, i_max = helmetDataList.Count; i < i_max; i++)
         {
-            tempObj = Instantiate(CellObj, parent);
-            tempObj.name = "Cell" + i;
-            tempObj.transform.localPosition = new Vector3(10, -10 - i * 232);
+            GameObject cellObj = Instantiate(CellObj, parent);
+            cellObj.name = "Cell" + i;
+            cellObj.transform.localPosition = new Vector3(10, -10 - i * 232);
 
-            tempCell = tempObj.GetComponent<HelmetCell>();
-            tempCell.Init(helmetDataList[i]);
+            HelmetCell cell = cellObj.GetComponent<HelmetCell>();
+            cell.Init(helmetDataList[i]);
 
-            _cellList.Add(tempCell);
+            _cellList.Add(cell);
         }
         CellObj.SetActive(false);
 

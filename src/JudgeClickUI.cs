@@ -32,7 +32,7 @@ public class JudgeClickUI : Singleton<JudgeClickUI>
                     PointerEventData pointerEvent = new PointerEventData(EventSystem.current);
 
                     //初始化点击事件的位置
-                    pointerEvent.position = new Vector2(pos.x, pos.y);
+                    pointerEvent.position = pos;
 
                     //创建一个点击投射的返回值（因为在EvnetSystem中，所有的Raycast射线检测的返回值都是RaycastResult）
                     List<RaycastResult> result = new List<RaycastResult>();

@@ -124,7 +124,7 @@ public class PlayView : MonoBehaviour
         SuccessImg.color = Color.white;
         SuccessBtnObj.SetActive(false);
 
-        SuccessImg.transform.DOScale(1, 0.5f).onComplete = new TweenCallback(delegate ()
+        SuccessImg.transform.DOScale(1, 0.5f).onComplete = delegate
         {
             SuccessBtnObj.SetActive(true);
             JudgeSuccessBtnTag();
@@ -134,7 +134,7 @@ public class PlayView : MonoBehaviour
             {
                 ShowOrHideGuide(true);
             }
-        });
+        };
     }
 
     private void JudgeSuccessBtnTag()

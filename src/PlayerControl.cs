@@ -92,7 +92,7 @@ public class PlayerControl : MonoBehaviour
             Vector3 mousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
             // The press point is kept in the parent's local space; drag distance and angle below
             // are measured in the same space.
-            _lastPos = (Vector2)transform.parent.InverseTransformPoint(mousePos);
+            _lastPos = transform.parent.InverseTransformPoint(mousePos);
 
             //初始化力度
             _curForce = _MinForce;
@@ -109,7 +109,7 @@ public class PlayerControl : MonoBehaviour
             }
             Vector3 mousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
             Vector3 curPos = transform.parent.InverseTransformPoint(mousePos);
-            float distance = Vector2.Distance((Vector2)curPos, _lastPos);
+            float distance = Vector2.Distance(curPos, _lastPos);
 
             // Inside the 50-unit dead zone the throw is cancelled: force -1 makes the release skip
             // the attack.
@@ -120,7 +120,7 @@ public class PlayerControl : MonoBehaviour
                 return;
             }
 
-            float angle = Mathf.Atan2(curPos.y - this._lastPos.y, curPos.x - this._lastPos.x) * 180 / Mathf.PI;
+            float angle = Mathf.Atan2(curPos.y - _lastPos.y, curPos.x - _lastPos.x) * 180 / Mathf.PI;
 
             // Dragging left turns the angle by 180 degrees, so the aim points from the finger back
             // toward the press point and stays within -90..90.
@@ -304,7 +304,7 @@ public class PlayerControl : MonoBehaviour
     public void CreateProtectiveCover()
     {
         // Parented to the player so the cover follows it.
-        var clone = Instantiate<GameObject>(EffectPrefabObj, transform);
+        var clone = Instantiate(EffectPrefabObj, transform);
         clone.transform.localScale = new Vector3(1.3f, 1.3f, 1.3f);
         clone.transform.localPosition = new Vector3(-5.0f, 118.0f);
     }

@@ -10,8 +10,7 @@ public class SetView : MonoBehaviour
 
     public void OnClickSound()
     {
-        bool isShow = AudioManager.Instance.IsPlaySound;
-        isShow = !isShow;
+        bool isShow = !AudioManager.Instance.IsPlaySound;
         AudioManager.Instance.IsPlaySound = isShow;
 
         SoundObj.SetActive(isShow);

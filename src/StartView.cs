@@ -168,7 +168,7 @@ public class StartView : MonoBehaviour
             {
                 DailyGiftObj.transform.DOScale(0, 0.5f);
             }
-            BlackMarketTrans.transform.DOScale(0, 0.5f);
+            BlackMarketTrans.DOScale(0, 0.5f);
 
             MaxScoreTxt.text = string.Empty;
 
@@ -200,7 +200,7 @@ public class StartView : MonoBehaviour
             {
                 DailyGiftObj.transform.DOScale(1, 0.5f);
             }
-            BlackMarketTrans.transform.DOScale(1, 0.5f);
+            BlackMarketTrans.DOScale(1, 0.5f);
 
             CurScoreTxt.text = string.Empty;
             HeadShot.Hide();

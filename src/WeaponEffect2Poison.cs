@@ -42,7 +42,7 @@ public class WeaponEffect2Poison : MonoBehaviour
         // After 5 ticks, about 5 s and 50 damage in total, the poison turns off.
         if (_effectCount >= 5)
         {
-            this.gameObject.SetActive(false);
+            gameObject.SetActive(false);
             _isEffecting = false;
         }
 

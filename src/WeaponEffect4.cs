@@ -21,7 +21,7 @@ public class WeaponEffect4 : WeaponEffectBase
         transform.localEulerAngles = new Vector3(0,0,Random.Range(-45,45));
         // The spawned spear belongs to the role that was hit, not to the thrower. The hitting
         // weapon then gets its own angle back.
-        GameObject go1 = Singleton<WeaponManager>.Instance.CreateSpear(transform, speed * 50, true, roleBase, Id);
+        Singleton<WeaponManager>.Instance.CreateSpear(transform, speed * 50, true, roleBase, Id);
         transform.localEulerAngles = eulerAngle;
     }
 }

@@ -91,7 +91,7 @@ public class WeaponManager : Singleton<WeaponManager>
         // Tracked so Reset can destroy it.
         _weaponList.Add(weaponSpear);
         AudioManager.Instance.PlayAudio(AudioPlayType.WeaponCreateSpear);
-        return clone.gameObject;
+        return clone;
     }
 
     /// <summary>
@@ -186,7 +186,7 @@ public class WeaponManager : Singleton<WeaponManager>
     {
         // Head blood is parented to the hit part and has no timer, so it lasts as long as that
         // part.
-        var clone = GameObject.Instantiate(_prefabBloodHead, pos, Quaternion.Euler(-rotate + 180.0f, 90.0f, -90.0f), parentTrans);
+        GameObject.Instantiate(_prefabBloodHead, pos, Quaternion.Euler(-rotate + 180.0f, 90.0f, -90.0f), parentTrans);
     }
 
     /// <summary>

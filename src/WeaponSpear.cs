@@ -245,7 +245,7 @@ public class WeaponSpear : WeaponBase
             if (other.gameObject.CompareTag("Helmet"))
             {
                 TrailObj.SetActive(false);
-                transform.GetComponentInChildren<Collider2D>().enabled = (false);
+                transform.GetComponentInChildren<Collider2D>().enabled = false;
                 var v = _mineRigidbody2D.velocity;
                 _mineRigidbody2D.velocity = Vector2.zero;
                 _mineRigidbody2D.AddForce(-v * 5f);

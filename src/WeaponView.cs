@@ -11,7 +11,7 @@ public class WeaponView : MonoBehaviour
     private ScrollRect _scrollRect;
     public void Init()
     {
-        List<WeaponData> weaponList = new List<WeaponData>(ZALRIZA.Singleton<EquipmentDataManager>.Instance.WeaponSaveData.DataList.ToArray());
+        List<WeaponData> weaponList = new List<WeaponData>(ZALRIZA.Singleton<EquipmentDataManager>.Instance.WeaponSaveData.DataList);
         // Weapons are sorted by ascending rarity. List.Sort is unstable, so equal rarities keep no
         // fixed order.
         weaponList.Sort((left, right) =>
