@@ -6,7 +6,7 @@ namespace Tests
     public class BootTests
     {
         [Fact]
-        public void Job01_LaunchShowsTheStartScreenFromSavedProgress()
+        public void LaunchShowsTheStartScreenFromSavedProgress()
         {
             var game = TestGame.Boot(() =>
             {

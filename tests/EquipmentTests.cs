@@ -18,7 +18,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job09_WeaponsTabEquipsAndLevelsUpWithCopiesAndGold()
+        public void WeaponsTabEquipsAndLevelsUpWithCopiesAndGold()
         {
             var game = OpenEquipment();
             var data = EquipmentDataManager.Instance;
@@ -51,7 +51,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job10_HelmetsTabBuysOnceTheConditionIsMetAndEquips()
+        public void HelmetsTabBuysOnceTheConditionIsMetAndEquips()
         {
             var game = OpenEquipment(() =>
             {
@@ -86,7 +86,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job11_ShieldsTabBuysRandomOrChosenShieldsAndEquips()
+        public void ShieldsTabBuysRandomOrChosenShieldsAndEquips()
         {
             var game = OpenEquipment(() => PlayerPrefs.SetInt("Gold", 2999));
             EquipmentView.Instance.OnToggleClick(2);
@@ -137,7 +137,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job12_GiftTabGivesFreeGoldEverySixHoursAndGoldByAd()
+        public void GiftTabGivesFreeGoldEverySixHoursAndGoldByAd()
         {
             var game = OpenEquipment();
             EquipmentView.Instance.OnToggleClick(3);

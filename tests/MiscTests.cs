@@ -10,7 +10,7 @@ namespace Tests
     public class MiscTests
     {
         [Fact]
-        public void Job17_SkinSwitchChangesEverySkinnedElementAndTheBackground()
+        public void SkinSwitchChangesEverySkinnedElementAndTheBackground()
         {
             TestGame.Boot();
             var view = StartView.Instance;
@@ -39,7 +39,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job19_ProgressPersistsAcrossARestart()
+        public void ProgressPersistsAcrossARestart()
         {
             string path = TestGame.NewPrefsPath();
             var game = TestGame.Boot(() => PlayerPrefs.SetInt("GuideAttack", 1), path);
@@ -62,7 +62,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job20_AnalyticsEventsReachTheTrackerWithPaddedNames()
+        public void AnalyticsEventsReachTheTrackerWithPaddedNames()
         {
             var game = TestGame.Boot();
             game.Run(5);
@@ -84,7 +84,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job21_SceneHelpersPinTheSceneryHideEffectsSortAndForwardDrags()
+        public void SceneHelpersPinTheSceneryHideEffectsSortAndForwardDrags()
         {
             var game = TestGame.Boot(width: 2400, height: 1080);
             var world = SkinManager.Instance.GameParentTrans;
@@ -118,7 +118,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job22_LFInitBuildsItsComponentsOnceAndStoreCallsSendNothingOffDevice()
+        public void LFInitBuildsItsComponentsOnceAndStoreCallsSendNothingOffDevice()
         {
             var game = TestGame.Boot();
             var lf = GameObject.Find("LF");

@@ -7,7 +7,7 @@ namespace Tests
     public class PlayTests
     {
         [Fact]
-        public void Job02_StartingALevelSpawnsItsEnemiesOverTime()
+        public void StartingALevelSpawnsItsEnemiesOverTime()
         {
             var game = TestGame.Boot();
             var first = TestGame.StartLevel(game);
@@ -28,7 +28,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job03_DragAimsAndReleaseThrowsTheEquippedWeapon()
+        public void DragAimsAndReleaseThrowsTheEquippedWeapon()
         {
             var game = TestGame.Boot(() => PlayerPrefs.SetInt("EquipedWeaponId", 3));
             TestGame.StartLevel(game);
@@ -55,7 +55,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job04_HitsScoreByPartAndHelmetsApplesAndKillsCount()
+        public void HitsScoreByPartAndHelmetsApplesAndKillsCount()
         {
             var game = TestGame.BootInLevel(out var enemy);
             var progress = StartView.Instance.LevelProgressTrans;
@@ -108,7 +108,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job05_FirstUseOfAWeaponAlwaysTriggersItsSkill()
+        public void FirstUseOfAWeaponAlwaysTriggersItsSkill()
         {
             var game = TestGame.BootInLevel(out var enemy, () => PlayerPrefs.SetInt("EquipedWeaponId", 9));
 
@@ -139,7 +139,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job06_EnemiesFightBackUntilTheFailScreenThenContinueOrRestart()
+        public void EnemiesFightBackUntilTheFailScreenThenContinueOrRestart()
         {
             var game = TestGame.BootInLevel(out var enemy);
             TestGame.Shoot(game, TestGame.Part(enemy, "Head"));
@@ -209,7 +209,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job07_WinningLevelsBringsTheBossChestRewardsAndNextLevel()
+        public void WinningLevelsBringsTheBossChestRewardsAndNextLevel()
         {
             var game = TestGame.BootInLevel(out _);
             TestGame.ClearLevel(game);
@@ -255,7 +255,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job08_PauseResumeRestartAndReturnToMenu()
+        public void PauseResumeRestartAndReturnToMenu()
         {
             var game = TestGame.BootInLevel(out var enemy);
             TestGame.Shoot(game, TestGame.Part(enemy, "Head"));

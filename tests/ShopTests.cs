@@ -8,7 +8,7 @@ namespace Tests
     public class ShopTests
     {
         [Fact]
-        public void Job13_ShopSellsChestsGoldByAdAndStorePacks()
+        public void ShopSellsChestsGoldByAdAndStorePacks()
         {
             var game = TestGame.Boot(() => PlayerPrefs.SetInt("Gold", 1000));
             StartView.Instance.OnClickShop();
@@ -41,7 +41,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job14_DailyGiftTodayDoubledThenNextDayByAd()
+        public void DailyGiftTodayDoubledThenNextDayByAd()
         {
             var game = TestGame.Boot();
             Assert.True(StartView.Instance.DailyGiftObj.activeSelf);
@@ -62,7 +62,7 @@ namespace Tests
         }
     
         [Fact]
-        public void Job15_BlackMarketOffersBuyByGoldOrAdAndRefreshes()
+        public void BlackMarketOffersBuyByGoldOrAdAndRefreshes()
         {
             var saved = new BlackMarketShowSaveData
             {
@@ -106,7 +106,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job16_SettingsToggleSoundAndReachFeedbackLinkAndRank()
+        public void SettingsToggleSoundAndReachFeedbackLinkAndRank()
         {
             var game = TestGame.Boot();
             StartView.Instance.OnClickSet();
@@ -129,7 +129,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job18_InterstitialsShowBetweenLevelsUnlessAdsAreRemoved()
+        public void InterstitialsShowBetweenLevelsUnlessAdsAreRemoved()
         {
             var game = TestGame.BootInLevel(out _);
             PlayView.Instance.OnClickReturn();
