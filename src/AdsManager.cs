@@ -63,10 +63,10 @@ public class AdsManager : UnityEngine.MonoBehaviour
             return;
         }
 
-        var curTemp = DateTime.Now.Ticks;
+        var curTime = DateTime.Now.Ticks;
         // Ticks from DateTime.Now can go backwards after a clock change; in that case the
         // interstitial is skipped.
-        if (curTemp - _endTime < 0)
+        if (curTime - _endTime < 0)
         {
             return;
         }
@@ -74,7 +74,7 @@ public class AdsManager : UnityEngine.MonoBehaviour
         LF.Unity.LF.InterstitialAd.Show(_interstitialId, delegate (string strategyId)
         {
             UnityEngine.Debug.Log("插屏成功展示");
-            _endTime = curTemp;
+            _endTime = curTime;
             // The game is paused while the ad covers it, and each failure or close path restores
             // the scale to 1.
             UnityEngine.Time.timeScale = 0;

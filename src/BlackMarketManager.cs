@@ -157,17 +157,17 @@ public class BlackMarketManager : Singleton<BlackMarketManager>
             list.Add(data);
         }
 
-        var num = Random.Range(0, weightNum);
-        var sNum = 0;
+        var randomNum = Random.Range(0, weightNum);
+        var weightStart = 0;
         for (int i = 0, imax = list.Count; i < imax; i++)
         {
-            var eNum = sNum + list[i].Weight;
-            if (num >= sNum && num < eNum)
+            var weightEnd = weightStart + list[i].Weight;
+            if (randomNum >= weightStart && randomNum < weightEnd)
             {
                 return list[i].Id;
             }
 
-            sNum = eNum;
+            weightStart = weightEnd;
         }
 
         return list[0].Id;

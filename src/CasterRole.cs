@@ -12,8 +12,8 @@ public class CasterRole : RoleBase
     public Transform UpperTrans;
     private bool _isPlayer;
     private float _force;
-    private Transform _trans;
-    private Transform _trans2;
+    private Transform _heldWeaponTrans;
+    private Transform _throwTrans;
     [NonSerialized]
     public int WeaponId;
 
@@ -65,18 +65,18 @@ public class CasterRole : RoleBase
         {
             _isPlayer = isPlayer;
             _force = force;
-            if (!_trans)
+            if (!_heldWeaponTrans)
             {
                 // The thrown copy is cloned once from the last child of the first child of
                 // UpperTrans, then reused for later throws.
-                _trans = UpperTrans.GetChild(0);
-                _trans = _trans.GetChild(_trans.childCount - 1);
-                _trans2 = Instantiate(_trans);
-                _trans2.parent = transform;
-                _trans2.localScale = Vector3.one;
+                _heldWeaponTrans = UpperTrans.GetChild(0);
+                _heldWeaponTrans = _heldWeaponTrans.GetChild(_heldWeaponTrans.childCount - 1);
+                _throwTrans = Instantiate(_heldWeaponTrans);
+                _throwTrans.parent = transform;
+                _throwTrans.localScale = Vector3.one;
             }
-            _trans2.position = WeaponTrans.position;
-            _trans2.eulerAngles = WeaponTrans.eulerAngles;
+            _throwTrans.position = WeaponTrans.position;
+            _throwTrans.eulerAngles = WeaponTrans.eulerAngles;
         }
         else
         {
@@ -111,7 +111,7 @@ public class CasterRole : RoleBase
         }
         // Uses the stored force and the copied weapon transform set during Attack, so Attack must
         // run first.
-        WeaponManager.Instance.CreateSpear(_trans2, _force, _isPlayer, this, WeaponId);
+        WeaponManager.Instance.CreateSpear(_throwTrans, _force, _isPlayer, this, WeaponId);
         DelayHideWeapon();
     }
 }

@@ -8,7 +8,7 @@ using UnityEngine;
 public class SwordmanAttack : MonoBehaviour
 {
     [NonSerialized]
-    public bool IsCanAttck;
+    public bool IsCanAttack;
 
     /// <summary>
     /// 剑的伤害
@@ -24,7 +24,7 @@ public class SwordmanAttack : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D other)
     {
-        if (!IsCanAttck || _role.IsDead || !GameControl.Instance.IsStart)
+        if (!IsCanAttack || _role.IsDead || !GameControl.Instance.IsStart)
         {
             return;
         }
@@ -34,7 +34,7 @@ public class SwordmanAttack : MonoBehaviour
             return;
         }
 
-        IsCanAttck = false;
+        IsCanAttack = false;
         if (player.IsHasShield)
         {
             player.HitShield();

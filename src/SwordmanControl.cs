@@ -56,7 +56,7 @@ public class SwordmanControl : MonoBehaviour
         {
             // Stopping here means the attack trigger fires only once.
             _isStopMove = true;
-            _swordmanAttack.IsCanAttck = true;
+            _swordmanAttack.IsCanAttack = true;
             _anim.SetTrigger("attack");
         }
     }

@@ -66,7 +66,7 @@ namespace Tests
             var sword = Spawn("Enemy/Swordman", Vector3.zero);
             game.Run(6);
             var blade = sword.GetComponentInChildren<SwordmanAttack>();
-            Assert.True(blade.IsCanAttck);
+            Assert.True(blade.IsCanAttack);
             game.Contact(blade, TestGame.Part(player.CasterRole, "Body"));
             Assert.False(player.IsFullHp);
             Assert.False(player.IsDead);
