@@ -42,7 +42,7 @@ public class ShowFrame : MonoBehaviour
     {
         GUIStyle style = new GUIStyle();
         style.normal.background = null;
-        style.normal.textColor = new Color(1.0f, 0.0f, 0.0f);
+        style.normal.textColor = Color.red;
         style.fontSize = 40;
         GUI.Label(new Rect(50, 10, 100, 100), "FPS: " + m_FPS, style);
     }

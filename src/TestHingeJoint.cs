@@ -6,7 +6,7 @@ public class TestHingeJoint : MonoBehaviour
 
     private void Start()
     {
-        GetComponent<Rigidbody2D>().AddForce(new Vector2(1, 0) * Force);
+        GetComponent<Rigidbody2D>().AddForce(Vector2.right * Force);
 
         Debug.Log(GetComponent<Rigidbody2D>().velocity);
     }

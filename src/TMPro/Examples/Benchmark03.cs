@@ -25,7 +25,7 @@ namespace TMPro.Examples
                 {
                     GameObject go = new GameObject();
                     // Every label sits at the origin, stacked on the others.
-                    go.transform.position = new Vector3(0, 0, 0);
+                    go.transform.position = Vector3.zero;
 
                     TextMeshPro textMeshPro = go.AddComponent<TextMeshPro>();
                     textMeshPro.alignment = TextAlignmentOptions.Center;
@@ -36,7 +36,7 @@ namespace TMPro.Examples
                 else
                 {
                     GameObject go = new GameObject();
-                    go.transform.position = new Vector3(0, 0, 0);
+                    go.transform.position = Vector3.zero;
 
                     TextMesh textMesh = go.AddComponent<TextMesh>();
 
